@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using Jalmetix.Barcode.Common;
+using Jalmetix.Barcode.Renderers;
+
+namespace Jalmetix.Barcode
+{
+    public class BarcodeMSI : SimpleBarcodeNW
+    {
+        private static Hashtable patterns;
+        private static char[] SeparatorStart = new char[2] { 'w', 'n' };
+        private static char[] SepartorEnd = new char[3] { 'n', 'w', 'n' };
+        private static string validNumbers = "0123456789";
+
+        static BarcodeMSI()
+        {
+            patterns = Loader.LoadCharPatterns("Jalmetix.Barcode.MSI.txt");
+        }
+
+        protected override void CreateBarcodeData(string number)
+        {
+            BarcodeData = Converter.ToInt(number, validNumbers);
+            base.CreateBarcodeData(number);
+        }
+
+        protected override char[] GetBars()
+        {
+            int length = 0;
+            length += SeparatorStart.Length;
+            length += SepartorEnd.Length;
+            length += BarcodeData.Length * 8;
+
+            char[] result = new char[length];
+            int pos = 0;
+            for (int i = 0; i < SeparatorStart.Length; i++) result[pos++] = SeparatorStart[i];
+            for (int i = 0; i < BarcodeData.Length; i++)
+            {
+                string syms = (string)patterns[BarcodeData[i]];
+                for (int j = 0; j < syms.Length; j++) result[pos++] = syms[j];
+            }
+            for (int i = 0; i < SepartorEnd.Length; i++) result[pos++] = SepartorEnd[i];
+            return result;
+        }
+
+        protected override void AddChecksum()
+        {
+            byte x = CalculateChecksum();
+            Checksum = validNumbers[x].ToString();
+            BarcodeData = Converter.AddByteToArray(BarcodeData, (byte)x);
+        }
+
+        public byte CalculateChecksum()
+        {
+            int[] p1 = new int[10] { 0, 2, 4, 6, 8, 1, 3, 5, 7, 9 };
+            int result = 0;
+            bool step = false;
+            for (int i = 0; i < BarcodeData.Length; i++)
+            {
+                int x = BarcodeData[BarcodeData.Length - i - 1];
+                if (!step) result += p1[x];
+                else result += x;
+                step = !step;
+            }
+            result %= 10;
+            result = 10 - result;
+
+            if (result == 10) return 0;
+            else return (byte)result;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using Jalmetix.Barcode.Common;
+
+namespace Jalmetix.Barcode
+{
+    public class BarcodePlanet : SimpleBarcode
+    {
+        private static Hashtable patterns;
+        private static byte[] Start = new byte[1] { 1 };
+        private static byte[] End = Start;
+        private static string validNumbers = "0123456789";
+
+        static BarcodePlanet()
+        {
+            patterns = Loader.LoadBytePatterns("Jalmetix.Barcode.Planet.txt");
+        }
+
+        protected override void CreateBarcodeData(string number)
+        {
+            BarcodeData = Converter.ToInt(number, validNumbers);
+            base.CreateBarcodeData(number);
+        }
+
+        private byte[] GetBarcode()
+        {
+            int length =0;
+
+            length += Start.Length;
+            length += End.Length;
+            length += BarcodeData.Length * 5;
+
+            byte[] result = new byte[length];
+            int pos = 0;
+
+            Converter.AddArray(result, ref pos, Start);
+            for (int i = 0; i < BarcodeData.Length; i++)
+            {
+                byte[] pat = (byte[])patterns[BarcodeData[i]];
+                for (int j = 0; j < pat.Length; j++) result[pos++] = pat[j];
+            }
+            Converter.AddArray(result, ref pos, End);
+
+            return result;
+        }
+
+        protected override void AddChecksum()
+        {
+            byte x = CalculateChecksum();
+            BarcodeData = Converter.AddByteToArray(BarcodeData, x);
+            Checksum = validNumbers[x].ToString();
+        }
+
+        public byte CalculateChecksum()
+        {
+            Renderers.ChecksumAlgorithms ca = new Renderers.ChecksumAlgorithms(BarcodeData);
+            int result = ca.GetmodulusChecksum(10);
+
+            result = 10 - result;
+
+            if (result == 10) return 0;
+            else return (byte)result;
+        }
+
+
+        protected override Renderers.IRenderer GetIRenderer(int x, int y, int narrowBarWidth, int ratio, int height)
+        {
+            return new Renderers.BinaryStringRenderer(GetBarcode(), x, y, narrowBarWidth, height);
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using Jalmetix.Barcode.Common;
+
+namespace Jalmetix.Barcode
+{
+    public class BarcodeUPCE : BaseBarcode
+    {
+        private static byte[] StartSymbol = new byte[3] { 1, 0, 1 };
+        private static byte[] MiddleSymbol = new byte[6] { 0, 1, 0, 1, 0, 1 };
+
+        private static byte[,] NumSystem = new byte[,] {
+            { 0,0,0,1,1,1 },
+            { 0,0,1,0,1,1 },
+            { 0,0,1,1,0,1 },
+            { 0,0,1,1,1,0 },
+            { 0,1,0,0,1,1 },
+            { 0,1,1,0,0,1 },
+            { 0,1,1,1,0,0 },
+            { 0,1,0,1,0,1 },
+            { 0,1,0,1,1,0 },
+            { 0,1,1,0,1,0 }
+        };
+
+        protected override void CreateBarcodeData(string number)
+        {
+            Validator.ValidateNumber(number, 8, -1, false);
+            if (CustomText != null && CustomText.Length != 8) throw new InvalidLengthException("CustomText must be 8 characters long.");
+            
+            byte[] data = Converter.ToInt(number);
+
+            if (data[0] != 0 && data[0] != 1) throw new Exception("Encoding system (first char) must be 0 or 1.");
+
+            BarcodeData = data;
+            base.CreateBarcodeData(number);
+        }
+
+        private byte[] CreateBarBytes()
+        {
+            int checksumvalue = BarcodeData[7];
+            byte[] result = new byte[7 * 6];
+            int pos = 0;
+            for (int i = 1; i < 7; i++)
+            {
+                int ch = NumSystem[checksumvalue, i - 1];
+
+                if (BarcodeData[0] == 1)
+                    ch = 1 - ch;
+
+                int x = BarcodeData[i];
+                byte[] pom;
+                if (ch == 0) pom = LeftEvenSymbol[x];
+                else pom = LeftOddSymbol[x];
+                Converter.AddArray(result, ref pos, pom);
+            }
+            return result;
+        }
+
+        protected override void CreateChildren()
+        {
+            string num = GetText();
+
+            if (BarcodeData.Length != 8) throw new InvalidLengthException("Number must be 8 characters long.");
+            if (num.Length != 8) throw new InvalidLengthException("CustomText must be 8 characters long.");
+
+            int h = TextHeight;
+            int y = Height - h / 2;
+
+            Children.Clear();
+
+            int pos = 0;
+            Renderers.TextRenderer c0 = new Renderers.TextRenderer(num[0], pos, Height - h, LeftQuietZone, h);
+            pos += LeftQuietZone;
+            Renderers.BarRenderer c1 = new Renderers.BarRenderer(StartSymbol, pos, 0, NarrowBarWidth, y);
+            pos += c1.GetWidth();
+
+            Renderers.BarRenderer c2 = new Renderers.BarRenderer(CreateBarBytes(), pos, 0, NarrowBarWidth, Height - h);
+            Renderers.TextRenderer c2t = new Renderers.TextRenderer(num.Substring(1, 6), pos, Height - h, c2.GetWidth(), h);
+            pos += c2.GetWidth();
+
+            Renderers.BarRenderer c3 = new Renderers.BarRenderer(MiddleSymbol, pos, 0, NarrowBarWidth, y);
+            
+            pos += c3.GetWidth();
+          
+            Renderers.TextRenderer c4 = new Renderers.TextRenderer(num.Substring(7), pos, Height - h, RightQuietZone, h);
+
+            Children.Add(c0);
+            Children.Add(c1);
+            Children.Add(c2);
+            Children.Add(c2t);
+            Children.Add(c3);
+            Children.Add(c4);
+        }
+
+        protected override void AddChecksum() { }
+
+    }
+}

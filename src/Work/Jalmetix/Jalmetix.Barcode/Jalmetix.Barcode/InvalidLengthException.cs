@@ -1,0 +1,10 @@
+using System;
+
+namespace Jalmetix.Barcode
+{
+    public class InvalidLengthException : Exception
+    {
+        public InvalidLengthException(string message) : base(message) { }
+        
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using Limilabs.Barcode;
+
+class DigitConverter
+{
+    internal static byte[] ToDigits(string text)
+    {
+        byte[] result = new byte[text.Length];
+        
+        int index = 0;
+        for (; index < text.Length; index++)
+        {
+            int i = text[index] - '0';
+            if (i < 0 || i > 9)
+            {
+                throw new InvalidCharactersException("Invalid characters used. 0,1,2,3,4,5,6,7,8,9 allowed.");
+            }
+            result[index] = (byte)i;
+        }
+
+        return result;
+    }
+
+    internal static byte[] ToIndexes(string text, string alphabet)
+    {
+        byte[] result = new byte[text.Length];
+
+        for (int position = 0; position < text.Length; position++)
+        {
+            int index = alphabet.IndexOf(text[position]);
+            if (index == -1)
+            {
+                throw new InvalidCharactersException(alphabet);
+            }
+            result[position] = (byte)index;
+        }
+
+        return result;
+    }
+
+    internal static void ValidateLength(string text, int length, int alternativeLength, bool useAlternative)
+    {
+        if (alternativeLength != -1)
+        {
+            if (text == null || text.Length != length && text.Length != alternativeLength)
+            {
+                throw new InvalidLengthException(string.Format("{0} or {1} characters expected", length, alternativeLength));
+            }
+
+            if (text.Length == length)
+            {
+                if (useAlternative)
+                {
+                    throw new InvalidLengthException(string.Format("{0} or {1} characters expected", length, alternativeLength));
+                }
+            }
+
+            if (text.Length == alternativeLength && !useAlternative )
+            {
+                throw new InvalidLengthException(string.Format("{0} characters expected", length));
+            }
+        }
+        else
+        {
+            if (text == null || text.Length != length)
+            {
+                throw new InvalidLengthException(string.Format("{0} characters expected", length));
+            }
+        }
+    }
+}
