@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Jalmetix.Barcode.Common;
 using System.Xml.Serialization;
 
-namespace Limilabs.Barcode
+namespace Jalmetix.Barcode
 {
     public class Barcode11 : SimpleBarcodeNW
     {
@@ -13,8 +14,8 @@ namespace Limilabs.Barcode
 
         static Barcode11()
         {
-            Chars = StringTable.Get(-1166455724);
-            Patterns = TableLoader.ToStringMap(StringTable.Get(-1166455738));
+            Chars = "0123456789-";
+            Patterns = TableLoader.ToStringMap("Code11.txt");
         }
 
         public Barcode11()
@@ -23,7 +24,7 @@ namespace Limilabs.Barcode
 
         protected override void CreateBarcodeData(String number)
         {
-            BarcodeData = DigitParser.ParseWithAlphabet(number, Chars);
+            BarcodeData = DigitConverter.ToIndexes(number, Chars);
             base.CreateBarcodeData(number);
         }
 
@@ -74,7 +75,7 @@ namespace Limilabs.Barcode
             ModulusChecksum ck = new ModulusChecksum(BarcodeData);
             byte c = ck.ComputeWeightedChecksum(10, 1, 0, 11);
 
-            BarcodeData = ByteArrays.AppendByte(BarcodeData, c);
+            BarcodeData = Converter.AddByteToArray(BarcodeData, c);
 
             Checksum = Chars[c].ToString();
         }

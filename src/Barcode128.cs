@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Xml.Serialization;
 
-namespace Limilabs.Barcode
+namespace Jalmetix.Barcode
 {
     public class Barcode128 : SimpleBarcode01
     {
@@ -16,11 +16,11 @@ namespace Limilabs.Barcode
         {
             ChecksumPattern = new byte[] { 1, 1, 0, 0, 0, 1, 1, 1, 0, 1, 0, 1, 1 };
 
-            PatternA = ReadPattern(StringTable.Get(-1166455685));
+            PatternA = ReadPattern("Code128.txt");
             PatternSets = new byte[3][];
-            PatternSets[0] = ReadSet(StringTable.Get(-1166455699));
-            PatternSets[1] = ReadSet(StringTable.Get(-1166455801));
-            PatternSets[2] = ReadSet(StringTable.Get(-1166455775));
+            PatternSets[0] = ReadSet("Code128A.txt");
+            PatternSets[1] = ReadSet("Code128B.txt");
+            PatternSets[2] = ReadSet("Code128C.txt");
         }
 
         public Barcode128()
@@ -107,7 +107,7 @@ namespace Limilabs.Barcode
                 byte c = BarcodeData[i];
                 int index = GetCharacterIndex(PatternSets[setIndex], c);
                 if (index == -1)
-                    throw new Exception(StringTable.Get(-1166455589));
+                    throw new Exception("No Code 128 character set holds this character.");
 
                 patternsIndexes.Add(index);
             }
@@ -193,7 +193,7 @@ namespace Limilabs.Barcode
 
 
                 if (index == -1)
-                    throw new Exception(StringTable.Get(-1166455589)); //can't find such character
+                    throw new Exception("No Code 128 character set holds this character."); //can't find such character
 
                 if (sft) //shift character in the current set
                 {

@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Jalmetix.Barcode.Common;
 using System.Xml.Serialization;
 
-namespace Limilabs.Barcode
+namespace Jalmetix.Barcode
 {
     /// <summary>
     /// Class representing a barcode type Code39.
@@ -15,7 +16,7 @@ namespace Limilabs.Barcode
 
         static Barcode39()
         {
-            Patterns = TableLoader.ToStringMap(StringTable.Get(-1166455567));
+            Patterns = TableLoader.ToStringMap("Code39.txt");
 
         }
 
@@ -31,7 +32,7 @@ namespace Limilabs.Barcode
 
         protected override void CreateBarcodeData(String number)
         {
-            BarcodeData = DigitParser.ParseWithAlphabet(number, StringTable.Get(-1166455554));
+            BarcodeData = DigitConverter.ToIndexes(number, "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%");
             base.CreateBarcodeData(number);
         }
 
@@ -66,8 +67,8 @@ namespace Limilabs.Barcode
         protected override void AddChecksum()
         {
             byte checksum = CalculateChecksum();
-            Checksum = StringTable.Get(-1166455554)[checksum].ToString();
-            BarcodeData = ByteArrays.AppendByte(BarcodeData, checksum);
+            Checksum = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%"[checksum].ToString();
+            BarcodeData = Converter.AddByteToArray(BarcodeData, checksum);
         }
 
         #endregion

@@ -3,13 +3,13 @@ using System.Collections;
 using System.Text;
 using System.Xml.Serialization;
 
-namespace Limilabs.Barcode
+namespace Jalmetix.Barcode
 {
     public class Barcode39Ext : Barcode39
     {
         static Barcode39Ext()
         {
-            patternExt = ReadExt(StringTable.Get(-1166455632));
+            patternExt = ReadExt("Code39Ext.txt");
         }
 
         public Barcode39Ext()

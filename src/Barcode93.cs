@@ -2,8 +2,9 @@ using System;
 using System.Collections;
 using System.Xml.Serialization;
 using System.Collections.Generic;
+using Jalmetix.Barcode.Common;
 
-namespace Limilabs.Barcode
+namespace Jalmetix.Barcode
 {
     public class Barcode93 : SimpleBarcode01
     {
@@ -16,7 +17,7 @@ namespace Limilabs.Barcode
             Patterns = new byte[47][];
             Dictionary = new Hashtable(47);
 
-            Init(StringTable.Get(-1166455647));
+            Init("Code93.txt");
         }
 
         public Barcode93()
@@ -45,7 +46,7 @@ namespace Limilabs.Barcode
             for (int i = 0; i < number.Length; i++)
             {
                 if (!Dictionary.Contains(number[i]))
-                    throw new InvalidCharactersException(StringTable.Get(-1166455634));
+                    throw new InvalidCharactersException("0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%!#&@");
 
                 BarcodeData[i] = (byte)Dictionary[number[i]];
             }
@@ -60,15 +61,15 @@ namespace Limilabs.Barcode
 
             int idx = 0;
 
-            BitWriter.Append(Bars, ref idx, patternPrefix);
+            Converter.AddArray(Bars, ref idx, patternPrefix);
 
             for (int i = 0; i < BarcodeData.Length; i++)
             {
                 byte pattern = BarcodeData[i];
-                BitWriter.Append(Bars, ref idx, Patterns[pattern]);
+                Converter.AddArray(Bars, ref idx, Patterns[pattern]);
             }
 
-            BitWriter.Append(Bars, ref idx, patternSufix);
+            Converter.AddArray(Bars, ref idx, patternSufix);
 
             return Bars;
         }
@@ -79,8 +80,8 @@ namespace Limilabs.Barcode
             byte c = ck.ComputeWeightedChecksum(20, 1, 0, 47);
             byte k = ck.ComputeWeightedChecksum(15, 2, c, 47);
 
-            Checksum = StringTable.Get(-1166455634)[c].ToString()
-                     + StringTable.Get(-1166455634)[k].ToString();
+            Checksum = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%!#&@"[c].ToString()
+                     + "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%!#&@"[k].ToString();
 
             byte[] newBarcodeData = BarcodeData;
             BarcodeData = new byte[newBarcodeData.Length + 2];

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
 
-namespace Limilabs.Barcode
+namespace Jalmetix.Barcode
 {
     public class Barcode93Ext : Barcode93
     {
@@ -11,7 +11,7 @@ namespace Limilabs.Barcode
 
         static Barcode93Ext()
         {
-            patternsExt = ReadPatterns(StringTable.Get(-1166455632));
+            patternsExt = ReadPatterns("Code39Ext.txt");
         }
 
         public Barcode93Ext()

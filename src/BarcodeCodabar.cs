@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
 
-namespace Limilabs.Barcode
+namespace Jalmetix.Barcode
 {
     /// <summary>
     /// Class representing a barcode type Codabar.
@@ -17,10 +17,10 @@ namespace Limilabs.Barcode
 
         static BarcodeCodabar()
         {
-            startEndChars = StringTable.Get(-1166455452);
-            chars = StringTable.Get(-1166455441);
+            startEndChars = "ABCD";
+            chars = "0123456789-$:/.+ABCD";
 
-            Patterns = TableLoader.ToStringMap(StringTable.Get(-1166455542));
+            Patterns = TableLoader.ToStringMap("Codabar.txt");
         }
 
         /// <summary>
@@ -37,9 +37,9 @@ namespace Limilabs.Barcode
         {
             if (startEndChars.IndexOf(number[0]) == -1 || startEndChars.IndexOf(number[number.Length - 1]) == -1)
             {
-                throw new Exception(StringTable.Get(-1166455492) + startEndChars + StringTable.Get(-1166455311));
+                throw new Exception("Number must start and end with one of the characters: " + startEndChars + ".");
             }
-            BarcodeData = DigitParser.ParseWithAlphabet(number, chars);
+            BarcodeData = DigitConverter.ToIndexes(number, chars);
 
             base.CreateBarcodeData(number);
         }
@@ -68,7 +68,7 @@ namespace Limilabs.Barcode
         protected override void AddChecksum()
         {
             ModulusChecksum ck = new ModulusChecksum(BarcodeData);
-            int c = 16 - ck.ComputeSumChecksum(16);
+            int c = (16 - ck.ComputeSumChecksum(16)) % 16;
             Checksum = chars[c].ToString();
 
             byte[] newBarcodeData = new byte[BarcodeData.Length + 1];

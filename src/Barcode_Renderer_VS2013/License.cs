@@ -283,3 +283,26 @@ namespace Jalmetix.License
 
 
 }
+
+namespace Jalmetix.License
+{
+	/// <summary>
+	/// Gives the RSA key of an assembly's strong name, which its licences are signed with.
+	/// </summary>
+	internal class Access
+	{
+		public static RSACryptoServiceProvider GetCryptoServiceProvider(Assembly assembly)
+		{
+			byte[] publicKey = assembly.GetName().GetPublicKey();
+			if (publicKey == null || publicKey.Length <= 12)
+				throw new LicenseInvalidException("The assembly has no strong name key.");
+
+			// a strong name key is a 12 byte header followed by a CryptoAPI public key blob
+			byte[] blob = new byte[publicKey.Length - 12];
+			Array.Copy(publicKey, 12, blob, 0, blob.Length);
+			RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+			rsa.ImportCspBlob(blob);
+			return rsa;
+		}
+	}
+}

@@ -17,13 +17,28 @@ namespace Jalmetix.Design
 			SymbologyItems = CreateItems();
 		}
 
+		private static SymbologyItem[] CreateItems()
+		{
+			Array values = Enum.GetValues(typeof(Jalmetix.Barcode.Symbology));
+			SymbologyItem[] items = new SymbologyItem[values.Length];
+			for (int i = 0; i < items.Length; i++)
+			{
+				items[i] = new SymbologyItem();
+				items[i].Symbology = (Jalmetix.Barcode.Symbology)values.GetValue(i);
+				items[i].Title = items[i].Symbology.ToString();
+				items[i].Caption = "";
+				items[i].Icon = new Bitmap(64, 64); // blank placeholder: the symbology pictures are not in the sources
+			}
+			return items;
+		}
+
 		public override void PaintValue(PaintValueEventArgs e)
 		{
 			SymbologyItem info = SymbologyItems[SearchIndex((Jalmetix.Barcode.Symbology)e.Value)];
 
 			System.Drawing.Drawing2D.SmoothingMode currMode = e.Graphics.SmoothingMode;
 			e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-			e.Graphics.DrawImage(info.Image, e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
+			e.Graphics.DrawImage(info.Icon, e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
 			e.Graphics.SmoothingMode = currMode;
 
 			base.PaintValue (e);
@@ -34,7 +49,7 @@ namespace Jalmetix.Design
 		{
 			IWindowsFormsEditorService editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 
-			SymbologyEditorControl editorControl = new SymbologyEditorControl(editorService);
+			SymbologyListBox editorControl = new SymbologyListBox(editorService);
 			editorControl.SelectedIndex = SearchIndex((Jalmetix.Barcode.Symbology) value);
 
 			editorService.DropDownControl(editorControl);

@@ -32,7 +32,7 @@ namespace Jalmetix.Windows
 			#region Symbology
 
 				private Symbology	_Symbology				= Symbology.Code128;
-				[Description("Barcode symbology."), Editor("Jalmetix.Design.SymbologyEditor,Barcode.Design", typeof(UITypeEditor)), DefaultValue(Symbology.Code128)]
+				[Description("Barcode symbology."), Editor("Jalmetix.Design.SymbologyEditor,Barcode", typeof(UITypeEditor)), DefaultValue(Symbology.Code128)]
 				public Jalmetix.Barcode.Symbology Symbology{get{return _Symbology;}set{_Symbology = value; _barcode = null; UpdateImage();}}
 			#endregion
 
@@ -187,7 +187,7 @@ namespace Jalmetix.Windows
 			#region BearerBars
 
 				private BearerBarsType _BearerBars;
-				[Description("Bearer bars type."), DefaultValue(BearerBarsType.NoBearerBars)]
+				[Description("Bearer bars type."), DefaultValue(BearerBarsType.None)]
 				public BearerBarsType BearerBars						{get{return _BearerBars;}set{_BearerBars = value; UpdateImage();}}
 
 			#endregion
@@ -369,7 +369,7 @@ namespace Jalmetix.Windows
 		private void SetWidth()
 		{
 			_drawing = false;
-			if (Rotation == RotationType.NoRotation || Rotation == RotationType.Degrees180)
+			if (Rotation == RotationType.Degrees0 || Rotation == RotationType.Degrees180)
 			{
 				Width = _image.Width;
 			}
@@ -383,7 +383,7 @@ namespace Jalmetix.Windows
 
 		private void SetHeight()
 		{
-			if (Rotation == RotationType.NoRotation || Rotation == RotationType.Degrees180)
+			if (Rotation == RotationType.Degrees0 || Rotation == RotationType.Degrees180)
 			{
 				_barcode.Height = Height;
 			}

@@ -15,7 +15,7 @@ namespace Jalmetix.Design.Windows
 			{
 				SelectionRules rules		= SelectionRules.Visible | SelectionRules.Moveable;
 				
-				if(this.Control.Rotation == RotationType.NoRotation || this.Control.Rotation == RotationType.Degrees180)
+				if(this.Control.Rotation == RotationType.Degrees0 || this.Control.Rotation == RotationType.Degrees180)
 				{
 					rules	|= SelectionRules.TopSizeable | SelectionRules.BottomSizeable;
 				}

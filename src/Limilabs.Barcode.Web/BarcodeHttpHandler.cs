@@ -1,7 +1,7 @@
 using System;
 using System.Web;
 
-using Limilabs.Barcode;
+using Jalmetix.Barcode;
 
 namespace Limilabs.Web {
    public class BarcodeHttpHandler : IHttpHandler {
@@ -66,7 +66,7 @@ namespace Limilabs.Web {
          Barcode.Number = FromQueryString("text", string.Empty);
          Barcode.ChecksumAdd = FromQueryString("ChecksumAdd", Barcode.ChecksumAdd);
          Barcode.ChecksumVisible = FromQueryString("ChecksumVisible", Barcode.ChecksumVisible);
-         Barcode.FontHeight = (float)FromQueryString("FontHeight", Barcode.FontHeight);
+         Barcode.FontHeight = (float)FromQueryString("FontHeight", (float)Barcode.FontHeight);
          Barcode.LeftQuietZone = FromQueryString("LeftQuietZone", Barcode.LeftQuietZone);
          Barcode.RightQuietZone = FromQueryString("RightQuietZone", Barcode.RightQuietZone);
          Barcode.Rotation = (RotationType)FromQueryString("rotation", Barcode.Rotation, typeof(RotationType));

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using Limilabs.Barcode;
+using Jalmetix.Barcode;
 
 class SymbologyListBox : ListBox
 {
@@ -23,7 +23,7 @@ class SymbologyListBox : ListBox
         DrawMode = DrawMode.OwnerDrawFixed;
 
         BorderStyle = BorderStyle.None;
-        Items.AddRange(Limilabs.Design.SymbologyEditor.SymbologyItems);
+        Items.AddRange(Jalmetix.Design.SymbologyEditor.SymbologyItems);
     }
 
     protected override void OnDrawItem(DrawItemEventArgs e)

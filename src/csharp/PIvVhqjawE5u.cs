@@ -1,6 +1,6 @@
 using System.Drawing;
 using System.Drawing.Text;
-using Limilabs.Barcode;
+using Jalmetix.Barcode;
 
 class TextElement : BarElement
 {

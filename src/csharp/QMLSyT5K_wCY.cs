@@ -1,5 +1,5 @@
 using System;
-using Limilabs.Barcode;
+using Jalmetix.Barcode;
 
 class DigitConverter
 {

@@ -1,10 +1,20 @@
 using System.Collections.Generic;
+using System.IO;
 
-class DataTableReader
+class TableLoader
 {
-    public static List<string> ReadLines(string name)
+    public static List<string> ReadResourceLines(string name)
     {
-        return __0_000.___("Limilabs.Barcode." + name);
+        List<string> lines = new List<string>();
+        using (StreamReader reader = new StreamReader(typeof(TableLoader).Assembly.GetManifestResourceStream("Jalmetix.Barcode." + name)))
+        {
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                lines.Add(line);
+            }
+        }
+        return lines;
     }
 
     public static Dictionary<byte, byte[]> ToByteArrayMap(string name)
@@ -12,7 +22,7 @@ class DataTableReader
         Dictionary<byte, byte[]> result = new Dictionary<byte, byte[]>();
 
         byte key = 0;
-        foreach (string line in ReadLines(name))
+        foreach (string line in ReadResourceLines(name))
         {
             result.Add(key, ToDigitBytes(line));
             key++;
@@ -35,7 +45,7 @@ class DataTableReader
         Dictionary<byte, string> result = new Dictionary<byte, string>();
 
         int key = 0;
-        foreach (string line in ReadLines(name))
+        foreach (string line in ReadResourceLines(name))
         {
             result.Add((byte)key, line);
             key++;

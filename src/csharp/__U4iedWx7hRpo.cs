@@ -43,5 +43,5 @@ internal enum TextAlignment {
 }
 
 internal interface IKeyProvider {
-    ____0_ GetPublicKey();
+    byte[] GetPublicKey();
 }

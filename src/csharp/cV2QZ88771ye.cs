@@ -1,5 +1,5 @@
 using System.Drawing;
-using Limilabs.Barcode;
+using Jalmetix.Barcode;
 
 class MultiHeightBarElement : BarElement
 {

@@ -1,6 +1,6 @@
 using System.Drawing;
-using Limilabs.Barcode;
-using Limilabs.Barcode.Renderers;
+using Jalmetix.Barcode;
+using Jalmetix.Barcode.Renderers;
 
 abstract class BarElement : IRenderer
 {

@@ -1,5 +1,5 @@
 using System;
-using Limilabs.Barcode;
+using Jalmetix.Barcode;
 
 class TwoDigitSupplement : Supplement
 {
@@ -18,9 +18,9 @@ class TwoDigitSupplement : Supplement
         int digit = SupplementData[position];
         if (parityTable[parity, position] == 0)
         {
-            return __0__00.___[digit];
+            return BaseBarcode.LeftEvenSymbol[digit];
         }
-        return __0__00.__0[digit];
+        return BaseBarcode.LeftOddSymbol[digit];
     }
 
     public override byte[] GetData()

@@ -1,5 +1,5 @@
 using System;
-using Limilabs.Barcode;
+using Jalmetix.Barcode;
 
 class FiveDigitSupplement : Supplement
 {
@@ -19,9 +19,9 @@ class FiveDigitSupplement : Supplement
 
         if (ParityTable[parity, position] == 0)
         {
-            return __0__00.___[digit];
+            return BaseBarcode.LeftEvenSymbol[digit];
         }
-        return __0__00.__0[digit];
+        return BaseBarcode.LeftOddSymbol[digit];
     }
 
     private int CalculateChecksum()

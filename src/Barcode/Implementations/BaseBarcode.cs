@@ -56,6 +56,55 @@ namespace Jalmetix.Barcode
 		private bool _ChecksumVisible		= true;
 		#endregion
 
+		/// <summary>
+		/// EAN/UPC digit patterns of set L (odd parity), 1 bar, 0 space
+		/// </summary>
+		protected internal static readonly byte[][] LeftOddSymbol = new byte[][]
+		{
+			new byte[] {0,0,0,1,1,0,1},
+			new byte[] {0,0,1,1,0,0,1},
+			new byte[] {0,0,1,0,0,1,1},
+			new byte[] {0,1,1,1,1,0,1},
+			new byte[] {0,1,0,0,0,1,1},
+			new byte[] {0,1,1,0,0,0,1},
+			new byte[] {0,1,0,1,1,1,1},
+			new byte[] {0,1,1,1,0,1,1},
+			new byte[] {0,1,1,0,1,1,1},
+			new byte[] {0,0,0,1,0,1,1}
+		};
+		/// <summary>
+		/// EAN/UPC digit patterns of set G (even parity)
+		/// </summary>
+		protected internal static readonly byte[][] LeftEvenSymbol = new byte[][]
+		{
+			new byte[] {0,1,0,0,1,1,1},
+			new byte[] {0,1,1,0,0,1,1},
+			new byte[] {0,0,1,1,0,1,1},
+			new byte[] {0,1,0,0,0,0,1},
+			new byte[] {0,0,1,1,1,0,1},
+			new byte[] {0,1,1,1,0,0,1},
+			new byte[] {0,0,0,0,1,0,1},
+			new byte[] {0,0,1,0,0,0,1},
+			new byte[] {0,0,0,1,0,0,1},
+			new byte[] {0,0,1,0,1,1,1}
+		};
+		/// <summary>
+		/// EAN/UPC digit patterns of set R (right half)
+		/// </summary>
+		protected internal static readonly byte[][] RightEvenSymbol = new byte[][]
+		{
+			new byte[] {1,1,1,0,0,1,0},
+			new byte[] {1,1,0,0,1,1,0},
+			new byte[] {1,1,0,1,1,0,0},
+			new byte[] {1,0,0,0,0,1,0},
+			new byte[] {1,0,1,1,1,0,0},
+			new byte[] {1,0,0,1,1,1,0},
+			new byte[] {1,0,1,0,0,0,0},
+			new byte[] {1,0,0,0,1,0,0},
+			new byte[] {1,0,0,1,0,0,0},
+			new byte[] {1,1,1,0,1,0,0}
+		};
+
 		#region Abstract Methods
 		/// <summary>
 		/// Creates subittems of barcode
@@ -470,7 +519,7 @@ namespace Jalmetix.Barcode
 		{
 			foreach(Renderers.IRenderer renderer in this.Children)
 			{
-				if(this.IsNumberVisible || !(renderer is Jalmetix.Barcode.Renderers.TextLabelRenderer))
+				if(this.IsNumberVisible || !(renderer is TextElement))
 				{
 					renderer.Render(g,x,y,this);
 				}
@@ -518,7 +567,7 @@ namespace Jalmetix.Barcode
 		{
 			using(Bitmap image=Render())
 			{
-				image.Save(fileName, MyUtils.GetImageFormat(imageType));
+				image.Save(fileName, ImageFormatMapper.ToImageFormat(imageType));
 			}
 		}
 		/// <summary>
@@ -535,7 +584,7 @@ namespace Jalmetix.Barcode
 			using(Bitmap image=Render())
 			{
 				image.SetResolution(xDpi,yDpi);
-				image.Save(fileName, MyUtils.GetImageFormat(imageType));
+				image.Save(fileName, ImageFormatMapper.ToImageFormat(imageType));
 			}
 		}
 		/// <summary>
@@ -549,7 +598,7 @@ namespace Jalmetix.Barcode
 		{
 			using (Bitmap image=Render())
 			{
-				image.Save(stream,MyUtils.GetImageFormat(imageType));
+				image.Save(stream,ImageFormatMapper.ToImageFormat(imageType));
 			}
 		}
 		/// <summary>
@@ -564,7 +613,7 @@ namespace Jalmetix.Barcode
 			using (Bitmap image=Render())
 			{
 				image.SetResolution(xDpi, yDpi);
-				image.Save(stream,MyUtils.GetImageFormat(imageType));
+				image.Save(stream,ImageFormatMapper.ToImageFormat(imageType));
 			}
 		}
 #endregion
@@ -602,7 +651,7 @@ namespace Jalmetix.Barcode
 		/// </summary>
 		private void _RotateImage(Image image)
 		{
-			if(Rotation == RotationType.NoRotation)
+			if(Rotation == RotationType.Degrees0)
 			{
 				return;
 			}

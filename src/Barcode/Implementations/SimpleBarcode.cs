@@ -53,10 +53,10 @@ namespace Jalmetix.Barcode
 			Renderers.IRenderer barcode										= GetIRenderer(this.LeftQuietZone, 0, NarrowBarWidth, this.Ratio, this.Height - heightLabel);
 			Children.Add(barcode);
 			int width														= barcode.GetWidth() + this.LeftQuietZone + this.RightQuietZone;
-			Renderers.TextLabelRenderer text								= new Renderers.TextLabelRenderer(this.GetText(),0, this.Height - heightLabel, width, heightLabel);
+			TextElement text								= new TextElement(this.GetText(),0, this.Height - heightLabel, width, heightLabel);
 			Children.Add(text);
 
-			if(BearerBars != BearerBarsType.NoBearerBars)
+			if(BearerBars != BearerBarsType.None)
 			{
 				_CreateBearerBars();
 			}
@@ -71,13 +71,13 @@ namespace Jalmetix.Barcode
 			int labelHeight				= _TextHeight;
 			int barSize					= this.BearerBarsSize;
 			byte[] barData				= new byte[]{1};
-			Children.Add(new Renderers.BarsRenderer(barData, 0,0,width,barSize));
-			Children.Add(new Renderers.BarsRenderer(barData, 0,this.Height - barSize - labelHeight,width,barSize));
+			Children.Add(new BinaryBarElement(barData, 0,0,width,barSize));
+			Children.Add(new BinaryBarElement(barData, 0,this.Height - barSize - labelHeight,width,barSize));
 			
 			if(BearerBars == BearerBarsType.Full)
 			{
-				Children.Add(new Renderers.BarsRenderer(barData, 0,0,barSize,this.Height - labelHeight));
-				Children.Add(new Renderers.BarsRenderer(barData, width-barSize,0,barSize,this.Height - labelHeight));
+				Children.Add(new BinaryBarElement(barData, 0,0,barSize,this.Height - labelHeight));
+				Children.Add(new BinaryBarElement(barData, width-barSize,0,barSize,this.Height - labelHeight));
 			}
 		}
 		#endregion

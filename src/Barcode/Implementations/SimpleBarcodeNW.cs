@@ -12,7 +12,7 @@ namespace Jalmetix.Barcode
 		protected override Renderers.IRenderer GetIRenderer(int x, int y, int narrowBarWidth, int ratio, int height)
 		{
 			char[] data	= GetBars();
-			return new Renderers.NarrowWideBarsRenderer(data, x,y,narrowBarWidth, ratio, height);
+			return new PatternBarElement(data, x,y,narrowBarWidth, ratio, height);
 		}
 		#endregion
 	}

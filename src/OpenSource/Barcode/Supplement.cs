@@ -19,9 +19,9 @@ namespace Jalmetix.Barcode
 			switch (number.Length)
 			{
 				case 2:
-					return new Supplement2(number);
+					return new TwoDigitSupplement(number);
 				case 5:
-					return new Supplement5(number);
+					return new FiveDigitSupplement(number);
 				default:
 					throw new InvalidLengthException("Supplement length is invalid.");
 			}

@@ -20,8 +20,8 @@ namespace Limilabs.Design.Windows
             {
                 SelectionRules rules = SelectionRules.Moveable | SelectionRules.Visible;
 
-                if (Control.Rotation == Limilabs.Barcode.RotationType.Degrees0 ||
-					Control.Rotation == Limilabs.Barcode.RotationType.Degrees180)
+                if (Control.Rotation == Jalmetix.Barcode.RotationType.Degrees0 ||
+					Control.Rotation == Jalmetix.Barcode.RotationType.Degrees180)
                 {
                     rules = rules | SelectionRules.TopSizeable | SelectionRules.BottomSizeable;
                 }
@@ -36,9 +36,9 @@ namespace Limilabs.Design.Windows
         /// <summary>
         /// Gets control.
         /// </summary>
-        public Limilabs.Windows.BarcodeControl Control
+        public Jalmetix.Windows.BarcodeControl Control
         {
-            get { return (Limilabs.Windows.BarcodeControl)base.Control; }
+            get { return (Jalmetix.Windows.BarcodeControl)base.Control; }
         }
     }
 }

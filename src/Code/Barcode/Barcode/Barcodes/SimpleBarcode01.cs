@@ -1,6 +1,6 @@
-using Limilabs.Barcode.Renderers; 
+using Jalmetix.Barcode.Renderers; 
 
-namespace Limilabs.Barcode
+namespace Jalmetix.Barcode
 {
     /// <summary>
     /// Define the base class for all encoding schemes described by bars.
@@ -16,7 +16,7 @@ namespace Limilabs.Barcode
         protected override IRenderer GetIRenderer(int x, int y, int narrowBarWidth, int ratio, int height)
         {
             byte[] b = GetBars();
-            return new SolidBarElement(b, x, y, narrowBarWidth, height);
+            return new BinaryBarElement(b, x, y, narrowBarWidth, height);
         }
         #endregion
     }

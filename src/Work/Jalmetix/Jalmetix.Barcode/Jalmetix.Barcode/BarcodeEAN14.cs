@@ -9,8 +9,8 @@ namespace Jalmetix.Barcode
 
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 14, 13, ChecksumAdd);
-            Validator.ValidateCharacterSet(number, validNumbers);
+            DigitConverter.ValidateLength(number, 14, 13, ChecksumAdd);
+            DigitConverter.ToIndexes(number, validNumbers);
 
             DataSections.Clear();
             DataSections.Add("01", number);
@@ -32,8 +32,8 @@ namespace Jalmetix.Barcode
             int result = 0;
             for (int i = 3; i < BarcodeData.Length; i++)
             {
-                int val = BarcodeData[i];
-                if ((i-3) % 2 == 1) val *= 3;
+                int val = BarcodeData[i] - '0';
+                if ((i-3) % 2 == 0) val *= 3;
                 result += val;
             }
             result %= 10;

@@ -11,10 +11,10 @@ namespace Jalmetix.Barcode
 
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 8, 7, ChecksumAdd);
+            DigitConverter.ValidateLength(number, 8, 7, ChecksumAdd);
             if (CustomText != null && CustomText.Length != 8) throw new InvalidLengthException("CustomText must be 8 characters long.");
 
-            BarcodeData = Converter.ToInt(number);
+            BarcodeData = DigitConverter.ToDigits(number);
             base.CreateBarcodeData(number);
         }
 
@@ -46,30 +46,30 @@ namespace Jalmetix.Barcode
         {
             string num = GetText();
 
-            int h = TextHeight;
+            int h = _TextHeight;
             int y = Height - h / 2;
 
             Children.Clear();
 
             int pos = LeftQuietZone;
-            Renderers.BarRenderer c1 = new Renderers.BarRenderer(StartSymbol, pos, 0, NarrowBarWidth, y);
+            BinaryBarElement c1 = new BinaryBarElement(StartSymbol, pos, 0, NarrowBarWidth, y);
             pos += c1.GetWidth();
 
-            Renderers.BarRenderer c2 = new Renderers.BarRenderer(CreateLeftBytes(), pos, 0, NarrowBarWidth, Height - h);
-            Renderers.TextRenderer c2t = new Renderers.TextRenderer(num.Substring(0, 4), pos, Height - h, c2.GetWidth(), h);
+            BinaryBarElement c2 = new BinaryBarElement(CreateLeftBytes(), pos, 0, NarrowBarWidth, Height - h);
+            TextElement c2t = new TextElement(num.Substring(0, 4), pos, Height - h, c2.GetWidth(), h);
             pos += c2.GetWidth();
         
-            Renderers.BarRenderer c3 = new Renderers.BarRenderer(MiddleSymbol, pos, 0, NarrowBarWidth, y);
+            BinaryBarElement c3 = new BinaryBarElement(MiddleSymbol, pos, 0, NarrowBarWidth, y);
             pos += c3.GetWidth();
 
-            Renderers.BarRenderer c4 = new Renderers.BarRenderer(CreateRightBytes(), pos, 0, NarrowBarWidth, Height - h);
-            Renderers.TextRenderer c4t = new Renderers.TextRenderer(num.Substring(4), pos, Height - h, c2.GetWidth(), h);
+            BinaryBarElement c4 = new BinaryBarElement(CreateRightBytes(), pos, 0, NarrowBarWidth, Height - h);
+            TextElement c4t = new TextElement(num.Substring(4), pos, Height - h, c2.GetWidth(), h);
             pos += c2.GetWidth();
 
-            Renderers.BarRenderer c5 = new Renderers.BarRenderer(EndSymbol, pos, 0, NarrowBarWidth, y);
+            BinaryBarElement c5 = new BinaryBarElement(EndSymbol, pos, 0, NarrowBarWidth, y);
             pos += c5.GetWidth();
 
-            Renderers.TextRenderer c6 = new Renderers.TextRenderer(' ', pos, Height - h, RightQuietZone, h);
+            TextElement c6 = new TextElement(" ", pos, Height - h, RightQuietZone, h);
 
             Children.Add(c1);
             Children.Add(c2);

@@ -6,7 +6,7 @@ namespace Jalmetix.Barcode
     {
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 14, 13, ChecksumAdd);
+            DigitConverter.ValidateLength(number, 14, 13, ChecksumAdd);
             base.CreateBarcodeData(number);
         }
     }

@@ -1,5 +1,5 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using Jalmetix.Barcode.Common;
 using Jalmetix.Barcode.Renderers;
 
@@ -7,19 +7,19 @@ namespace Jalmetix.Barcode
 {
     public class BarcodeMSI : SimpleBarcodeNW
     {
-        private static Hashtable patterns;
+        private static Dictionary<byte, string> patterns;
         private static char[] SeparatorStart = new char[2] { 'w', 'n' };
         private static char[] SepartorEnd = new char[3] { 'n', 'w', 'n' };
         private static string validNumbers = "0123456789";
 
         static BarcodeMSI()
         {
-            patterns = Loader.LoadCharPatterns("Jalmetix.Barcode.MSI.txt");
+            patterns = TableLoader.ToStringMap("MSI.txt");
         }
 
         protected override void CreateBarcodeData(string number)
         {
-            BarcodeData = Converter.ToInt(number, validNumbers);
+            BarcodeData = DigitConverter.ToIndexes(number, validNumbers);
             base.CreateBarcodeData(number);
         }
 

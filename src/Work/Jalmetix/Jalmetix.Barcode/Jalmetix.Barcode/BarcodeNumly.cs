@@ -10,8 +10,8 @@ namespace Jalmetix.Barcode
 
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 19, -1, false);
-            BarcodeData = Converter.ToInt(number, validNumbers);
+            DigitConverter.ValidateLength(number, 19, -1, false);
+            BarcodeData = DigitConverter.ToIndexes(number, validNumbers);
         }
 
         protected override void AddChecksum()

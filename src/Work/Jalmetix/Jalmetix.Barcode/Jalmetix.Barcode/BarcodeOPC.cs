@@ -7,7 +7,7 @@ namespace Jalmetix.Barcode
     {
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 10, 9, ChecksumAdd);
+            DigitConverter.ValidateLength(number, 10, 9, ChecksumAdd);
             base.CreateBarcodeData(number);
         }
 

@@ -10,7 +10,7 @@ namespace Jalmetix.Barcode
 
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 7, 6, ChecksumAdd);
+            DigitConverter.ValidateLength(number, 7, 6, ChecksumAdd);
             BarcodeData = new byte[number.Length + 1];
             BarcodeData[0] = 36;
             for (int i = 0; i < number.Length; i++)

@@ -1,24 +1,24 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using Jalmetix.Barcode.Common;
 
 namespace Jalmetix.Barcode
 {
     public class BarcodePlanet : SimpleBarcode
     {
-        private static Hashtable patterns;
+        private static Dictionary<byte, byte[]> patterns;
         private static byte[] Start = new byte[1] { 1 };
         private static byte[] End = Start;
         private static string validNumbers = "0123456789";
 
         static BarcodePlanet()
         {
-            patterns = Loader.LoadBytePatterns("Jalmetix.Barcode.Planet.txt");
+            patterns = TableLoader.ToByteArrayMap("Planet.txt");
         }
 
         protected override void CreateBarcodeData(string number)
         {
-            BarcodeData = Converter.ToInt(number, validNumbers);
+            BarcodeData = DigitConverter.ToIndexes(number, validNumbers);
             base.CreateBarcodeData(number);
         }
 
@@ -53,8 +53,8 @@ namespace Jalmetix.Barcode
 
         public byte CalculateChecksum()
         {
-            Renderers.ChecksumAlgorithms ca = new Renderers.ChecksumAlgorithms(BarcodeData);
-            int result = ca.GetmodulusChecksum(10);
+            ModulusChecksum ca = new ModulusChecksum(BarcodeData);
+            int result = ca.ComputeSumChecksum(10);
 
             result = 10 - result;
 
@@ -65,7 +65,7 @@ namespace Jalmetix.Barcode
 
         protected override Renderers.IRenderer GetIRenderer(int x, int y, int narrowBarWidth, int ratio, int height)
         {
-            return new Renderers.BinaryStringRenderer(GetBarcode(), x, y, narrowBarWidth, height);
+            return new HalfHeightBarElement(GetBarcode(), x, y, narrowBarWidth, height);
         }
     }
 }

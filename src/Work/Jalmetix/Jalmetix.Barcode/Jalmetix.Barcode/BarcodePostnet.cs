@@ -1,23 +1,23 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using Jalmetix.Barcode.Common;
 
 namespace Jalmetix.Barcode
 {
     public class BarcodePostnet : SimpleBarcode
     {
-        private static Hashtable patterns;
+        private static Dictionary<byte, byte[]> patterns;
         private static byte[] Start = new byte[1] { 1 };
         private static byte[] End = Start;
         private static string validNumbers = "0123456789";
         static BarcodePostnet()
         {
-            patterns = Loader.LoadBytePatterns("Jalmetix.Barcode.Postnet.txt");
+            patterns = TableLoader.ToByteArrayMap("Postnet.txt");
         }
 
         protected override void CreateBarcodeData(string number)
         {
-            BarcodeData = Converter.ToInt(number, validNumbers);
+            BarcodeData = DigitConverter.ToIndexes(number, validNumbers);
             base.CreateBarcodeData(number);
         }
 
@@ -52,8 +52,8 @@ namespace Jalmetix.Barcode
 
         public byte CalculateChecksum()
         {
-            Renderers.ChecksumAlgorithms ca = new Renderers.ChecksumAlgorithms(BarcodeData);
-            int result = ca.GetmodulusChecksum(10);
+            ModulusChecksum ca = new ModulusChecksum(BarcodeData);
+            int result = ca.ComputeSumChecksum(10);
             result = 10 - result;
 
             if (result == 10) return 0;
@@ -62,7 +62,7 @@ namespace Jalmetix.Barcode
 
         protected override Renderers.IRenderer GetIRenderer(int x, int y, int narrowBarWidth, int ratio, int height)
         {
-            return new Renderers.BinaryStringRenderer(GetBarcode(), x, y, narrowBarWidth, height);
+            return new HalfHeightBarElement(GetBarcode(), x, y, narrowBarWidth, height);
         }
     }
 }

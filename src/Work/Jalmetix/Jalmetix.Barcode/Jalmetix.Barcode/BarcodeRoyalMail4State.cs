@@ -1,12 +1,12 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using Jalmetix.Barcode.Common;
 
 namespace Jalmetix.Barcode
 {
     public partial class BarcodeRoyalMail4State : SimpleBarcode
     {
-        private static Hashtable patterns;
+        private static Dictionary<byte, byte[]> patterns;
         private static string validNumbers = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 
         protected virtual byte[] GetStartSymbol() { return new byte[1] { 1 }; }
@@ -22,12 +22,12 @@ namespace Jalmetix.Barcode
 
         static BarcodeRoyalMail4State()
         {
-            patterns = Loader.LoadBytePatterns("Jalmetix.Barcode.4State.txt");
+            patterns = TableLoader.ToByteArrayMap("4State.txt");
         }
 
         protected override void CreateBarcodeData(string number)
         {
-            BarcodeData = Converter.ToInt(number, validNumbers);
+            BarcodeData = DigitConverter.ToIndexes(number, validNumbers);
             base.CreateBarcodeData(number);
         }
 
@@ -58,9 +58,26 @@ namespace Jalmetix.Barcode
             Checksum = checkchar.ToString();
         }
 
+        private byte[] GetBarcode()
+        {
+            byte[] start = GetStartSymbol();
+            byte[] end = GetEndSymbol();
+            byte[] result = new byte[start.Length + BarcodeData.Length * 4 + end.Length];
+            int pos = 0;
+
+            Converter.AddArray(result, ref pos, start);
+            for (int i = 0; i < BarcodeData.Length; i++)
+            {
+                Converter.AddArray(result, ref pos, patterns[BarcodeData[i]]);
+            }
+            Converter.AddArray(result, ref pos, end);
+
+            return result;
+        }
+
         protected override Renderers.IRenderer GetIRenderer(int x, int y, int narrowBarWidth, int ratio, int height)
         {
-            return new Renderers.FourStateRenderer(GetBarcode(), x, y, narrowBarWidth, height);
+            return new MultiHeightBarElement(GetBarcode(), x, y, narrowBarWidth, height);
         }
     }
 }

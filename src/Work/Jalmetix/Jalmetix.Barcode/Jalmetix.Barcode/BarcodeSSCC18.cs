@@ -9,8 +9,8 @@ namespace Jalmetix.Barcode
 
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 18, 17, ChecksumAdd);
-            Validator.ValidateCharacterSet(number, validNumbers);
+            DigitConverter.ValidateLength(number, 18, 17, ChecksumAdd);
+            DigitConverter.ToIndexes(number, validNumbers);
 
             DataSections.Clear();
             DataSections.Add("00", number);

@@ -9,8 +9,8 @@ namespace Jalmetix.Barcode
 
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 18, -1, false);
-            Validator.ValidateCharacterSet(number, validNumbers);
+            DigitConverter.ValidateLength(number, 18, -1, false);
+            DigitConverter.ToIndexes(number, validNumbers);
             base.CreateBarcodeData(number);
         }
 

@@ -17,14 +17,14 @@ namespace Jalmetix.Barcode
 
             number = numbers[0];
 
-            Validator.ValidateNumber(number, 12, 11, ChecksumAdd);
+            DigitConverter.ValidateLength(number, 12, 11, ChecksumAdd);
             if (numbers.Length > 1)
             {
                 supplement = Supplement.GetSupplement(numbers[1]);
             }
             else supplement = null;
 
-            BarcodeData = Converter.ToInt(number);
+            BarcodeData = DigitConverter.ToDigits(number);
             if (ChecksumAdd) AddChecksum();
         }
 
@@ -56,29 +56,29 @@ namespace Jalmetix.Barcode
 
         private void CreateLeft(ref int pos, string num, int h, int y)
         {
-            Renderers.TextRenderer c0 = new Renderers.TextRenderer(GetSafeText(num, 0, 1), pos, Height - h, LeftQuietZone, h);
-            c0.TextAlign = Renderers.TextRenderer.DataAlign.Left;
+            TextElement c0 = new TextElement(GetSafeText(num, 0, 1), pos, Height - h, LeftQuietZone, h);
+            c0.Alignment = TextAlignment.Left;
             
             pos += LeftQuietZone;
-            Renderers.BarRenderer c1 = new Renderers.BarRenderer(StartSymbol, pos, 0, NarrowBarWidth, y);
+            BinaryBarElement c1 = new BinaryBarElement(StartSymbol, pos, 0, NarrowBarWidth, y);
             pos += c1.GetWidth();
 
-            Renderers.BarRenderer c2 = new Renderers.BarRenderer(CreateLeftBytes(), pos, 0, NarrowBarWidth, Height - h);
-            Renderers.TextRenderer c2t = new Renderers.TextRenderer(GetSafeText(num, 1, 5), pos, Height - h, c2.GetWidth(), h);
+            BinaryBarElement c2 = new BinaryBarElement(CreateLeftBytes(), pos, 0, NarrowBarWidth, Height - h);
+            TextElement c2t = new TextElement(GetSafeText(num, 1, 5), pos, Height - h, c2.GetWidth(), h);
             pos += c2.GetWidth();
         
-            Renderers.BarRenderer c3 = new Renderers.BarRenderer(MiddleSymbol, pos, 0, NarrowBarWidth, y);
+            BinaryBarElement c3 = new BinaryBarElement(MiddleSymbol, pos, 0, NarrowBarWidth, y);
             pos += c3.GetWidth();
 
-            Renderers.BarRenderer c4 = new Renderers.BarRenderer(CreateRightBytes(), pos, 0, NarrowBarWidth, Height - h);
-            Renderers.TextRenderer c4t = new Renderers.TextRenderer(GetSafeText(num, 6, 5), pos, Height - h, c4.GetWidth(), h);
+            BinaryBarElement c4 = new BinaryBarElement(CreateRightBytes(), pos, 0, NarrowBarWidth, Height - h);
+            TextElement c4t = new TextElement(GetSafeText(num, 6, 5), pos, Height - h, c4.GetWidth(), h);
             pos += c2.GetWidth();
 
-            Renderers.BarRenderer c5 = new Renderers.BarRenderer(EndSymbol, pos, 0, NarrowBarWidth, y);
+            BinaryBarElement c5 = new BinaryBarElement(EndSymbol, pos, 0, NarrowBarWidth, y);
             pos += c5.GetWidth();
 
-            Renderers.TextRenderer c6 = new Renderers.TextRenderer(GetSafeText(num, 11, 1), pos, Height - h, RightQuietZone, h);
-            c6.TextAlign = Renderers.TextRenderer.DataAlign.Right;
+            TextElement c6 = new TextElement(GetSafeText(num, 11, 1), pos, Height - h, RightQuietZone, h);
+            c6.Alignment = TextAlignment.Right;
             pos += c6.GetWidth();
 
             Children.Add(c0);
@@ -111,24 +111,24 @@ namespace Jalmetix.Barcode
 
             Children.Clear();
 
-            int h = TextHeight;
+            int h = _TextHeight;
             int y = Height - h / 2;
             int pos = 0;
             CreateLeft(ref pos, num, h, y);
 
             // Suplement
-            Renderers.BarRenderer c8 = null;
-            Renderers.TextRenderer c9 = null;
+            BinaryBarElement c8 = null;
+            TextElement c9 = null;
 
             if (supplement != null)
             {
                 pos += LeftQuietZone;
-                c8 = new Renderers.BarRenderer(supplement.GetData(), pos, h, NarrowBarWidth, Height - h * 3/2);
-                c9 = new Renderers.TextRenderer(suplementText, pos, 0, c8.GetWidth(), h);
+                c8 = new BinaryBarElement(supplement.GetData(), pos, h, NarrowBarWidth, Height - h * 3/2);
+                c9 = new TextElement(suplementText, pos, 0, c8.GetWidth(), h);
 
                 pos += c8.GetWidth();
             }
-            Renderers.TextRenderer c7 = new Renderers.TextRenderer(' ', pos, Height - h, RightQuietZone, h);
+            TextElement c7 = new TextElement(" ", pos, Height - h, RightQuietZone, h);
             pos += c7.GetWidth();
 
             if (c8 != null)

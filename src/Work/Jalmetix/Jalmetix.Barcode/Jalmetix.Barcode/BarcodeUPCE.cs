@@ -23,10 +23,10 @@ namespace Jalmetix.Barcode
 
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 8, -1, false);
+            DigitConverter.ValidateLength(number, 8, -1, false);
             if (CustomText != null && CustomText.Length != 8) throw new InvalidLengthException("CustomText must be 8 characters long.");
             
-            byte[] data = Converter.ToInt(number);
+            byte[] data = DigitConverter.ToDigits(number);
 
             if (data[0] != 0 && data[0] != 1) throw new Exception("Encoding system (first char) must be 0 or 1.");
 
@@ -62,26 +62,26 @@ namespace Jalmetix.Barcode
             if (BarcodeData.Length != 8) throw new InvalidLengthException("Number must be 8 characters long.");
             if (num.Length != 8) throw new InvalidLengthException("CustomText must be 8 characters long.");
 
-            int h = TextHeight;
+            int h = _TextHeight;
             int y = Height - h / 2;
 
             Children.Clear();
 
             int pos = 0;
-            Renderers.TextRenderer c0 = new Renderers.TextRenderer(num[0], pos, Height - h, LeftQuietZone, h);
+            TextElement c0 = new TextElement(num[0].ToString(), pos, Height - h, LeftQuietZone, h);
             pos += LeftQuietZone;
-            Renderers.BarRenderer c1 = new Renderers.BarRenderer(StartSymbol, pos, 0, NarrowBarWidth, y);
+            BinaryBarElement c1 = new BinaryBarElement(StartSymbol, pos, 0, NarrowBarWidth, y);
             pos += c1.GetWidth();
 
-            Renderers.BarRenderer c2 = new Renderers.BarRenderer(CreateBarBytes(), pos, 0, NarrowBarWidth, Height - h);
-            Renderers.TextRenderer c2t = new Renderers.TextRenderer(num.Substring(1, 6), pos, Height - h, c2.GetWidth(), h);
+            BinaryBarElement c2 = new BinaryBarElement(CreateBarBytes(), pos, 0, NarrowBarWidth, Height - h);
+            TextElement c2t = new TextElement(num.Substring(1, 6), pos, Height - h, c2.GetWidth(), h);
             pos += c2.GetWidth();
 
-            Renderers.BarRenderer c3 = new Renderers.BarRenderer(MiddleSymbol, pos, 0, NarrowBarWidth, y);
+            BinaryBarElement c3 = new BinaryBarElement(MiddleSymbol, pos, 0, NarrowBarWidth, y);
             
             pos += c3.GetWidth();
           
-            Renderers.TextRenderer c4 = new Renderers.TextRenderer(num.Substring(7), pos, Height - h, RightQuietZone, h);
+            TextElement c4 = new TextElement(num.Substring(7), pos, Height - h, RightQuietZone, h);
 
             Children.Add(c0);
             Children.Add(c1);

@@ -6,7 +6,7 @@ namespace Jalmetix.Barcode
     {
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 8, -1, false);
+            DigitConverter.ValidateLength(number, 8, -1, false);
             base.CreateBarcodeData(number);
         }
 

@@ -6,7 +6,7 @@ namespace Jalmetix.Barcode
     {
         protected override void CreateBarcodeData(string number)
         {
-            Validator.ValidateNumber(number, 10, -1, false);
+            DigitConverter.ValidateLength(number, 10, -1, false);
             base.CreateBarcodeData(number);
         }
 

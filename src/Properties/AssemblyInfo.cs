@@ -1,0 +1,3 @@
+using Jalmetix.License;
+
+[assembly: CryptoLicense("Jalmetix Barcode", "Jalmetix.Barcode.lic")]
