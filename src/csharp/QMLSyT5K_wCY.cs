@@ -13,7 +13,7 @@ class DigitConverter
             int i = text[index] - '0';
             if (i < 0 || i > 9)
             {
-                throw new InvalidCharactersException("Invalid characters used. 0,1,2,3,4,5,6,7,8,9 allowed.");
+                throw new InvalidCharactersException("0123456789");
             }
             result[index] = (byte)i;
         }
