@@ -6,9 +6,6 @@ using ZXing;
 using Xunit;
 using ZXing.Common;
 
-// libgdiplus measures text through pango, which crashes when two threads draw at once
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Barcode.Tests
 {
     /// <summary>
