@@ -1,5 +1,3 @@
-using System;
-using System.Text;
 using Jalmetix.Barcode.Common;
 
 namespace Jalmetix.Barcode
@@ -115,24 +113,11 @@ namespace Jalmetix.Barcode
 
         protected override string GetText()
         {
-            if (CustomText == null || CustomText == "")
-            {
-                if (ChecksumVisible && ChecksumAdd)
-                {
-                    string[] numbers = SplitNumber(Number);
-                    StringBuilder sb = new StringBuilder();
-                    sb.Append(numbers[0]);
-                    sb.Append(Checksum);
-                    if (numbers.Length > 1)
-                    {
-                        sb.Append(',');
-                        sb.Append(numbers[1]);
-                    }
-                    return sb.ToString();
-                }
-                else return Number;
-            }
-            return CustomText;
+            if (CustomText != null && CustomText != "") return CustomText;
+            if (!ChecksumVisible || !ChecksumAdd) return Number;
+
+            string[] numbers = SplitNumber(Number);
+            return numbers[0] + Checksum + (numbers.Length > 1 ? "," + numbers[1] : "");
         }
 
         protected override void AddChecksum()
