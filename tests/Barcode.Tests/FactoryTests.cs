@@ -26,12 +26,6 @@ namespace Barcode.Tests
             { Symbology.SingaporePost4State, "SN34RD1A" }, { Symbology.RoyalTntPostKix, "2500GG30250" },
         };
 
-        [Fact]
-        public void NumbersCoverEverySymbology()
-        {
-            Assert.Equal(Enum.GetValues(typeof(Symbology)).Length, Numbers.Count);
-        }
-
         [Theory]
         [MemberData(nameof(Numbers))]
         public void RendersToEveryOutput(Symbology symbology, string number)

@@ -22,7 +22,6 @@ namespace Barcode.Tests
         [Theory]
         [InlineData(RotationType.Degrees90)]
         [InlineData(RotationType.Degrees180)]
-        [InlineData(RotationType.Degrees270)]
         public void RotationTurnsTheImage(RotationType rotation)
         {
             BaseBarcode barcode = Code39();

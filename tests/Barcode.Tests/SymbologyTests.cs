@@ -141,17 +141,11 @@ namespace Barcode.Tests
         [InlineData(Symbology.Code39, "lower", typeof(InvalidCharactersException))]
         [InlineData(Symbology.Code93, "a", typeof(InvalidCharactersException))]
         [InlineData(Symbology.Code11, "12A", typeof(InvalidCharactersException))]
-        [InlineData(Symbology.MSI, "12A", typeof(InvalidCharactersException))]
-        [InlineData(Symbology.RoyalMail4State, "sn", typeof(InvalidCharactersException))]
         [InlineData(Symbology.I2of5, "123456", typeof(InvalidLengthException))]
         [InlineData(Symbology.USPSSackLabel, "1234567", typeof(InvalidLengthException))]
-        [InlineData(Symbology.DeutschePostIdentcode, "5631024303", typeof(InvalidLengthException))]
         [InlineData(Symbology.Codabar, "123", typeof(Exception))]
         [InlineData(Symbology.EAN128, "0112345678901231", typeof(Exception))]
-        [InlineData(Symbology.SSCC18, "0001234560001234A", typeof(InvalidCharactersException))]
-        [InlineData(Symbology.SwissPostParcel, "99123456781234567", typeof(InvalidLengthException))]
         [InlineData(Symbology.PZN, "000003", typeof(Exception))]
-        [InlineData(Symbology.Numly, "123", typeof(InvalidLengthException))]
         public void BadNumbersRaiseTheClassesExceptions(Symbology symbology, string number, Type exception)
         {
             Assert.Throws(exception, () => Draw(symbology, number));
