@@ -6,6 +6,7 @@ using Jalmetix.Barcode;
 namespace Limilabs.Web {
    public class BarcodeHttpHandler : IHttpHandler {
       HttpContext Context;
+      const int MaxErrorImageSize = 1000;
       public BarcodeHttpHandler(){}
       #region IHttpHandler Members
 
@@ -16,14 +17,19 @@ namespace Limilabs.Web {
       public void ProcessRequest(HttpContext context) {
 
          System.IO.MemoryStream ms = new System.IO.MemoryStream();
+         context.Response.ContentType = "image/png";
          try {
             this.Context = context;
             BaseBarcode b = CreateBarcodeClass();
+            ImageType type = (ImageType)FromQueryString("type", ImageType.Png, typeof(ImageType));
             b.Save( ms,
-                    (ImageType)FromQueryString("type", ImageType.Png, typeof(ImageType)),
+                    type,
                     FromQueryString("dpiX", 96),
                     FromQueryString("dpiY", 96)
                   );
+            foreach (System.Drawing.Imaging.ImageCodecInfo codec in System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders())
+               if (codec.FormatID == ImageFormatMapper.ToImageFormat(type).Guid)
+                  context.Response.ContentType = codec.MimeType;
          } catch (Exception ex) {
             ms = new System.IO.MemoryStream();
             DrawErrorMessageAndSaveToStream(ex, ms);
@@ -37,7 +43,10 @@ namespace Limilabs.Web {
 
       private void DrawErrorMessageAndSaveToStream(Exception ex, System.IO.MemoryStream ms) {
 
-         int size = FromQueryString("height", 100);
+         int size;
+         if (!int.TryParse(FromQueryString("height"), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out size) || size < 1)
+            size = 100;
+         size = Math.Min(size, MaxErrorImageSize);
 
          using (System.Drawing.Bitmap Bitmap = new System.Drawing.Bitmap(size, size)) {
             using ( System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(Bitmap)) {

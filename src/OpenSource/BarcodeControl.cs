@@ -267,7 +267,7 @@ namespace Jalmetix.Web
 			}
 		}
 
-		[Editor(typeof(System.Drawing.Design.UITypeEditor), typeof(System.Drawing.Design.FontNameEditor)),
+		[Editor(typeof(System.Drawing.Design.FontNameEditor), typeof(System.Drawing.Design.UITypeEditor)),
 		TypeConverter(typeof(System.Drawing.FontConverter.FontNameConverter))]
 		public string FontName
 		{
@@ -553,7 +553,7 @@ namespace Jalmetix.Web
 
 		public BarcodeControl ()
 		{
-			cp = new System.Web.UI.AttributeCollection(ViewState);
+			cp = new System.Web.UI.AttributeCollection(new StateBag(true));
 			Number = "123456789012";
 		}
 		#endregion

@@ -7,6 +7,7 @@ namespace Jalmetix.Web
 	public class BarcodeHttpHandler : IHttpHandler
 	{
 		const int bufferSize = 1024;
+		const int maxErrorSize = 1000;
 		private HttpContext context = null;
 
 		public bool IsReusable
@@ -17,11 +18,16 @@ namespace Jalmetix.Web
 		public void ProcessRequest(HttpContext context)
 		{
 			System.IO.MemoryStream ms = new System.IO.MemoryStream();
+			context.Response.ContentType = "image/png";
 			try
 			{
 				this.context = context;
 				BaseBarcode barcode = CreateBarcode();
-				barcode.Save(ms, (ImageType)Get("ImageType", ImageType.Png, typeof(ImageType)), Get("xDpi", 96), Get("yDpi", 96));
+				ImageType imageType = (ImageType)Get("ImageType", ImageType.Png, typeof(ImageType));
+				barcode.Save(ms, imageType, Get("xDpi", 96), Get("yDpi", 96));
+				foreach (System.Drawing.Imaging.ImageCodecInfo codec in System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders())
+					if (codec.FormatID == ImageFormatMapper.ToImageFormat(imageType).Guid)
+						context.Response.ContentType = codec.MimeType;
 			}
 			catch(Exception e)
 			{
@@ -35,7 +41,10 @@ namespace Jalmetix.Web
 
 		private void BuildError(Exception e, System.IO.MemoryStream ms)
 		{
-			int height = Get("height", 100);
+			int height;
+			if (!int.TryParse(Get("height"), out height) || height < 1)
+				height = 100;
+			height = Math.Min(height, maxErrorSize);
 			using(System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(height, height))
 			{
 				using(System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))

@@ -95,6 +95,7 @@ namespace Barcode.Tests
             string page = System.Text.Encoding.UTF8.GetString(site.Get("Default.aspx"));
             Match img = Regex.Match(page, "<img id=\"barcode\"[^>]* src=\"([^\"]*)\"");
             Assert.True(img.Success, page);
+            Assert.DoesNotContain(" Number=", img.Value);
             string src = WebUtility.HtmlDecode(img.Groups[1].Value);
             Assert.StartsWith("Barcode.axd?number=590123412345&symbology=EAN13&", src);
             Assert.Contains("&height=120&imageType=Png&", src);
@@ -122,6 +123,10 @@ namespace Barcode.Tests
             using (Bitmap bitmap = Image("limilabs/Barcode.axd?symbology=EAN13&text=abc"))
             {
                 Assert.Equal(100, bitmap.Width);
+            }
+            using (Bitmap bitmap = Image("limilabs/Barcode.axd?symbology=EAN13&text=abc&height=100000"))
+            {
+                Assert.Equal(1000, bitmap.Width);
             }
             Assert.Contains("InvalidLengthException", File.ReadAllText(site.TraceFile));
         }
