@@ -465,8 +465,10 @@ namespace Jalmetix.Barcode
 		/// </summary>
 		public IntPtr RenderHbitmap()
 		{
-      Bitmap image=Render();
-			return image.GetHbitmap();
+      using(Bitmap image=Render())
+			{
+				return image.GetHbitmap();
+			}
 		}
 
 		/// <summary>
@@ -474,8 +476,10 @@ namespace Jalmetix.Barcode
 		/// </summary>
 		public IntPtr RenderHbitmap(float xDpi, float yDpi)
 		{
-      Bitmap image=Render(xDpi,yDpi);
-			return image.GetHbitmap();
+      using(Bitmap image=Render(xDpi,yDpi))
+			{
+				return image.GetHbitmap();
+			}
 		}
 		/// <summary>
 		/// Metoda Renders the barcode.
@@ -505,6 +509,7 @@ namespace Jalmetix.Barcode
 					break;
 			}
 			g.Transform = matrix;
+			matrix.Dispose();
 			using(SolidBrush brush = new SolidBrush(this.BackColor))
 			{
 				g.FillRectangle(brush,x,y, GetWidth(), Height);
