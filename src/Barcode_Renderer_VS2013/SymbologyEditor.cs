@@ -49,12 +49,14 @@ namespace Jalmetix.Design
 		{
 			IWindowsFormsEditorService editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 
-			SymbologyListBox editorControl = new SymbologyListBox(editorService);
-			editorControl.SelectedIndex = SearchIndex((Jalmetix.Barcode.Symbology) value);
+			using (SymbologyListBox editorControl = new SymbologyListBox(editorService))
+			{
+				editorControl.SelectedIndex = SearchIndex((Jalmetix.Barcode.Symbology) value);
 
-			editorService.DropDownControl(editorControl);
+				editorService.DropDownControl(editorControl);
 
-			return SymbologyItems[editorControl.SelectedIndex].Symbology;
+				return SymbologyItems[editorControl.SelectedIndex].Symbology;
+			}
 		}
 
 

@@ -83,7 +83,7 @@ namespace Jalmetix.Windows
 			#region FontName
 
 				private string _FontName				= FontFamily.GenericSansSerif.Name;
-				[Editor("System.Drawing.Design.FontNameEditor,System.Drawing", typeof(UITypeEditor))]
+				[Editor(typeof(FontNameEditor), typeof(UITypeEditor))]
 				[TypeConverter("System.Drawing.FontConverter+FontNameConverter, System.Drawing")]
 				public string FontName					{get{return _FontName;}set{_FontName = value; UpdateImage();}}
 
@@ -334,6 +334,10 @@ namespace Jalmetix.Windows
 			
 			if(_barcode.Height == 0)
 			{
+				if (_image != null)
+				{
+					_image.Dispose();
+				}
 				_image = null;
 				return;
 			}
@@ -356,7 +360,7 @@ namespace Jalmetix.Windows
 				{
 					using(Font font = new Font(FontFamily.GenericSansSerif, 12 ))
 					{
-						g.DrawString(ex.Message, Font,Brushes.Red,new RectangleF(0,0,Width -1, Height - 1));
+						g.DrawString(ex.Message, font,Brushes.Red,new RectangleF(0,0,Width -1, Height - 1));
 					}
 					g.DrawRectangle(Pens.Black, new Rectangle(0,0,this.Width - 1,this.Height - 1));
 				}

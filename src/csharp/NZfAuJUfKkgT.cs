@@ -70,6 +70,15 @@ class SymbologyListBox : ListBox
         e.Graphics.DrawImage(_bitmap, _x, _y);
     }
 
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            brush.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+
     protected override void OnClick(System.EventArgs e)
     {
         base.OnClick(e);
