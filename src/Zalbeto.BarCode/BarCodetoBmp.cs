@@ -47,7 +47,9 @@ namespace Zalbeto.BarCode
             if (barCode == null)
                 throw new Exception("条形码中存在非法字符(" + vCh + ")");
             Brush brush = new SolidBrush(Color.Black);
-            vGp.DrawString(vCh.ToString(), new Font("Arial", 8f), brush, new Point(vLeft, vTop + vHeight));
+            Font font = new Font("Arial", 8f);
+            vGp.DrawString(vCh.ToString(), font, brush, new Point(vLeft, vTop + vHeight));
+            font.Dispose();
             brush.Dispose();
             for (int index = 0; index < barCode.Length; ++index)
             {
