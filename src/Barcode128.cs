@@ -6,17 +6,17 @@ namespace Jalmetix.Barcode
 {
     public class Barcode128 : SimpleBarcode01
     {
-        private readonly static byte[][] PatternA;
+        private readonly static byte[][] Patterns;
 
         private readonly static byte[][] PatternSets;
 
-        private readonly static byte[] ChecksumPattern;
+        private readonly static byte[] StopPattern;
 
         static Barcode128()
         {
-            ChecksumPattern = new byte[] { 1, 1, 0, 0, 0, 1, 1, 1, 0, 1, 0, 1, 1 };
+            StopPattern = new byte[] { 1, 1, 0, 0, 0, 1, 1, 1, 0, 1, 0, 1, 1 };
 
-            PatternA = ReadPattern("Code128.txt");
+            Patterns = ReadPattern("Code128.txt");
             PatternSets = new byte[3][];
             PatternSets[0] = ReadSet("Code128A.txt");
             PatternSets[1] = ReadSet("Code128B.txt");
@@ -29,22 +29,22 @@ namespace Jalmetix.Barcode
 
         public static byte[][] ReadPattern(string name)
         {
-            ArrayList files = new ArrayList();
+            ArrayList patterns = new ArrayList();
             foreach (string s in TableLoader.ReadResourceLines(name))
             {
-                files.Add(TableLoader.ToDigitBytes(s));
+                patterns.Add(TableLoader.ToDigitBytes(s));
             }
-            return (byte[][])files.ToArray(typeof(byte[]));
+            return (byte[][])patterns.ToArray(typeof(byte[]));
         }
 
         public static byte[] ReadSet(string resourceName)
         {
-            ArrayList files = new ArrayList();
+            ArrayList values = new ArrayList();
             foreach (string s in TableLoader.ReadResourceLines(resourceName))
             {
-                files.Add(Byte.Parse(s));
+                values.Add(Byte.Parse(s));
             }
-            return (byte[])files.ToArray(typeof(byte));
+            return (byte[])values.ToArray(typeof(byte));
         }
 
         #region SimpleBarcode
@@ -78,15 +78,15 @@ namespace Jalmetix.Barcode
             {
                 int index = (int)patternsIndexes[i];
 
-                byte[] pattern = PatternA[index];
+                byte[] pattern = Patterns[index];
                 for (int j = 0; j < pattern.Length; j++)
                     bars.Add(pattern[j]);
 
             }
 
-            for (int i = 0; i < ChecksumPattern.Length; i++)
+            for (int i = 0; i < StopPattern.Length; i++)
             {
-                bars.Add(ChecksumPattern[i]);
+                bars.Add(StopPattern[i]);
             }
 
             return (byte[])bars.ToArray(typeof(byte));
@@ -139,17 +139,17 @@ namespace Jalmetix.Barcode
             int lastSetIndex = -1;
 
             int setIndex = -1;
-            bool sft = false;
+            bool fnc1 = false;
             for (int i = 0; i < BarcodeData.Length; i++)
             {
                 byte c = BarcodeData[i];
                 int index = -1;
 
-                if (c == 200 && i != BarcodeData.Length - 1) //shift char
+                if (c == (byte)Code128Control.FNC1 && i != BarcodeData.Length - 1) //FNC1 before a character
                 {
                     i++;
                     c = BarcodeData[i];
-                    sft = true;
+                    fnc1 = true;
                 }
 
                 if ((IsDigit(c)) && i != BarcodeData.Length - 1 /*last char is a C set char*/)
@@ -195,10 +195,10 @@ namespace Jalmetix.Barcode
                 if (index == -1)
                     throw new Exception("No Code 128 character set holds this character."); //can't find such character
 
-                if (sft) //shift character in the current set
+                if (fnc1) //FNC1 in the current set
                 {
-                    patternsIndexes.Add(GetCharacterIndex(PatternSets[lastSetIndex], 200));
-                    sft = false;
+                    patternsIndexes.Add(GetCharacterIndex(PatternSets[lastSetIndex], (byte)Code128Control.FNC1));
+                    fnc1 = false;
                 }
 
 
@@ -220,13 +220,13 @@ namespace Jalmetix.Barcode
                 switch (setIndex)
                 {
                     case 0:
-                        patternChar = 208;
+                        patternChar = (byte)Code128Control.START_A;
                         break;
                     case 1:
-                        patternChar = 209;
+                        patternChar = (byte)Code128Control.START_B;
                         break;
                     case 2:
-                        patternChar = 210;
+                        patternChar = (byte)Code128Control.START_C;
                         break;
                 }
             }
@@ -234,13 +234,13 @@ namespace Jalmetix.Barcode
                 switch (setIndex)
                 {
                     case 0:
-                        patternChar = 205;
+                        patternChar = (byte)Code128Control.Code_A;
                         break;
                     case 1:
-                        patternChar = 206;
+                        patternChar = (byte)Code128Control.Code_B;
                         break;
                     case 2:
-                        patternChar = 207;
+                        patternChar = (byte)Code128Control.Code_C;
                         break;
                 }
 
