@@ -61,9 +61,9 @@ namespace Jalmetix.Barcode
             byte c = ck.ComputeWeightedChecksum(10, 1, 0, 11);
             byte k = ck.ComputeWeightedChecksum(9, 2, c, 11);
 
-            byte[] newBarcodeData = BarcodeData;
-            BarcodeData = new byte[newBarcodeData.Length + 2];
-            newBarcodeData.CopyTo(BarcodeData, 0);
+            byte[] oldBarcodeData = BarcodeData;
+            BarcodeData = new byte[oldBarcodeData.Length + 2];
+            oldBarcodeData.CopyTo(BarcodeData, 0);
             BarcodeData[BarcodeData.Length - 2] = c;
             BarcodeData[BarcodeData.Length - 1] = k;
 

@@ -20,12 +20,12 @@ namespace Jalmetix.Barcode
 
         public static string[] ReadExt(string name)
         {
-            ArrayList files = new ArrayList();
+            ArrayList lines = new ArrayList();
             foreach (string s in TableLoader.ReadResourceLines(name))
             {
-                files.Add(s);
+                lines.Add(s);
             }
-            return (string[])files.ToArray(typeof(string));
+            return (string[])lines.ToArray(typeof(string));
         }
 
 
@@ -36,9 +36,7 @@ namespace Jalmetix.Barcode
             StringBuilder sb = new StringBuilder(number.Length * 2);
             foreach (char c in number)
             {
-                string s;
-                s = patternExt[c];
-                sb.Append(s);
+                sb.Append(patternExt[c]);
             }
 
             base.CreateBarcodeData(sb.ToString());

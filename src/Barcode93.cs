@@ -83,9 +83,9 @@ namespace Jalmetix.Barcode
             Checksum = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%!#&@"[c].ToString()
                      + "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%!#&@"[k].ToString();
 
-            byte[] newBarcodeData = BarcodeData;
-            BarcodeData = new byte[newBarcodeData.Length + 2];
-            newBarcodeData.CopyTo(BarcodeData, 0);
+            byte[] oldBarcodeData = BarcodeData;
+            BarcodeData = new byte[oldBarcodeData.Length + 2];
+            oldBarcodeData.CopyTo(BarcodeData, 0);
             BarcodeData[BarcodeData.Length - 2] = c;
             BarcodeData[BarcodeData.Length - 1] = k;
         }

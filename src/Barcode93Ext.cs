@@ -23,11 +23,11 @@ namespace Jalmetix.Barcode
             List<String> list = new List<String>();
             foreach (string s in TableLoader.ReadResourceLines(name))
             {
-                string s_new = s.Replace('$', '!');
-                s_new = s_new.Replace('%', '#');
-                s_new = s_new.Replace('/', '&');
-                s_new = s_new.Replace('+', '@');
-                list.Add(s_new);
+                string line = s.Replace('$', '!');
+                line = line.Replace('%', '#');
+                line = line.Replace('/', '&');
+                line = line.Replace('+', '@');
+                list.Add(line);
             }
             return list;
         }
@@ -35,10 +35,9 @@ namespace Jalmetix.Barcode
         protected override void CreateBarcodeData(String number)
         {
             StringBuilder sb = new StringBuilder(number.Length * 2);
-            string str = number;
-            for (int i = 0; i < str.Length; i++)
+            for (int i = 0; i < number.Length; i++)
             {
-                char c = str[i];
+                char c = number[i];
 
                 sb.Append(patternsExt[c]);
             }

@@ -35,8 +35,8 @@ namespace Jalmetix.Barcode
             for (int i = 1; i < 7; i++)
             {
                 int x = BarcodeData[i];
-                byte[] pom = parity[i - 1] == 'L' ? LeftOddSymbol[x] : LeftEvenSymbol[x];
-                Converter.AddArray(result, ref pos, pom);
+                byte[] pattern = parity[i - 1] == 'L' ? LeftOddSymbol[x] : LeftEvenSymbol[x];
+                Converter.AddArray(result, ref pos, pattern);
             }
             return result;
         }

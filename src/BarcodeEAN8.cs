@@ -24,8 +24,8 @@ namespace Jalmetix.Barcode
             int pos = 0;
             for (int i = 0; i < 4; i++)
             {
-                byte [] pom = LeftOddSymbol[BarcodeData[i]];
-                Converter.AddArray(result, ref pos, pom);
+                byte [] pattern = LeftOddSymbol[BarcodeData[i]];
+                Converter.AddArray(result, ref pos, pattern);
             }
             return result;
         }
@@ -36,8 +36,8 @@ namespace Jalmetix.Barcode
             int pos = 0;
             for (int i = 4; i < 8; i++)
             {
-                byte [] pom = RightEvenSymbol[BarcodeData[i]];
-                Converter.AddArray(result, ref pos, pom);
+                byte [] pattern = RightEvenSymbol[BarcodeData[i]];
+                Converter.AddArray(result, ref pos, pattern);
             }
             return result;
         }
@@ -84,7 +84,7 @@ namespace Jalmetix.Barcode
         protected override void AddChecksum()
         {
             byte x = CalculateChecksum();
-            BarcodeData = Converter.AddByteToArray(BarcodeData, (byte)x);
+            BarcodeData = Converter.AddByteToArray(BarcodeData, x);
             Checksum = CalculateChecksum().ToString();
         }
 

@@ -9,7 +9,7 @@ namespace Jalmetix.Barcode
     {
         private static Dictionary<byte, string> patterns;
         private static char[] SeparatorStart = new char[2] { 'w', 'n' };
-        private static char[] SepartorEnd = new char[3] { 'n', 'w', 'n' };
+        private static char[] SeparatorEnd = new char[3] { 'n', 'w', 'n' };
         private static string validNumbers = "0123456789";
 
         static BarcodeMSI()
@@ -27,7 +27,7 @@ namespace Jalmetix.Barcode
         {
             int length = 0;
             length += SeparatorStart.Length;
-            length += SepartorEnd.Length;
+            length += SeparatorEnd.Length;
             length += BarcodeData.Length * 8;
 
             char[] result = new char[length];
@@ -35,10 +35,10 @@ namespace Jalmetix.Barcode
             for (int i = 0; i < SeparatorStart.Length; i++) result[pos++] = SeparatorStart[i];
             for (int i = 0; i < BarcodeData.Length; i++)
             {
-                string syms = (string)patterns[BarcodeData[i]];
+                string syms = patterns[BarcodeData[i]];
                 for (int j = 0; j < syms.Length; j++) result[pos++] = syms[j];
             }
-            for (int i = 0; i < SepartorEnd.Length; i++) result[pos++] = SepartorEnd[i];
+            for (int i = 0; i < SeparatorEnd.Length; i++) result[pos++] = SeparatorEnd[i];
             return result;
         }
 
@@ -46,18 +46,18 @@ namespace Jalmetix.Barcode
         {
             byte x = CalculateChecksum();
             Checksum = validNumbers[x].ToString();
-            BarcodeData = Converter.AddByteToArray(BarcodeData, (byte)x);
+            BarcodeData = Converter.AddByteToArray(BarcodeData, x);
         }
 
         public byte CalculateChecksum()
         {
-            int[] p1 = new int[10] { 0, 2, 4, 6, 8, 1, 3, 5, 7, 9 };
+            int[] doubledDigitSums = new int[10] { 0, 2, 4, 6, 8, 1, 3, 5, 7, 9 };
             int result = 0;
             bool step = false;
             for (int i = 0; i < BarcodeData.Length; i++)
             {
                 int x = BarcodeData[BarcodeData.Length - i - 1];
-                if (!step) result += p1[x];
+                if (!step) result += doubledDigitSums[x];
                 else result += x;
                 step = !step;
             }

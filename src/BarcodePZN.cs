@@ -15,9 +15,9 @@ namespace Jalmetix.Barcode
             BarcodeData[0] = 36;
             for (int i = 0; i < number.Length; i++)
             {
-                int pom = validNumbers.IndexOf(number[i]);
-                if (pom == -1) throw new InvalidCharactersException(validNumbers);
-                BarcodeData[i + 1] = (byte)pom;
+                int index = validNumbers.IndexOf(number[i]);
+                if (index == -1) throw new InvalidCharactersException(validNumbers);
+                BarcodeData[i + 1] = (byte)index;
             }
 
             if (ChecksumAdd)

@@ -35,7 +35,7 @@ namespace Jalmetix.Barcode
             Converter.AddArray(result, ref pos, Start);
             for (int i = 0; i < BarcodeData.Length; i++)
             {
-                byte[] pat = (byte[])patterns[BarcodeData[i]];
+                byte[] pat = patterns[BarcodeData[i]];
                 for (int j = 0; j < pat.Length; j++) result[pos++] = pat[j];
             }
             Converter.AddArray(result, ref pos, End);

@@ -4,7 +4,7 @@ using Jalmetix.Barcode.Common;
 
 namespace Jalmetix.Barcode
 {
-    public partial class BarcodeRoyalMail4State : SimpleBarcode
+    public class BarcodeRoyalMail4State : SimpleBarcode
     {
         private static Dictionary<byte, byte[]> patterns;
         private static string validNumbers = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
@@ -37,7 +37,7 @@ namespace Jalmetix.Barcode
             int y = 0;
             for (int i = 0; i < BarcodeData.Length; i++)
             {
-                byte[] character = (byte[])patterns[BarcodeData[i]];
+                byte[] character = patterns[BarcodeData[i]];
                 for (int j = 0; j < character.Length - 1; j++)
                 {
                     int p = 0;

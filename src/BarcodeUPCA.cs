@@ -35,8 +35,8 @@ namespace Jalmetix.Barcode
             for (int i = 0; i < 6; i++)
             {
                 int x = BarcodeData[i];
-                byte [] pom = LeftOddSymbol[x];
-                Converter.AddArray(result, ref pos, pom);
+                byte [] pattern = LeftOddSymbol[x];
+                Converter.AddArray(result, ref pos, pattern);
             }
             return result;
         }
@@ -48,8 +48,8 @@ namespace Jalmetix.Barcode
             for (int i = 6; i < 12; i++)
             {
                 int x = BarcodeData[i];
-                byte [] pom = RightEvenSymbol[x];
-                Converter.AddArray(result, ref pos, pom);
+                byte [] pattern = RightEvenSymbol[x];
+                Converter.AddArray(result, ref pos, pattern);
             }
             return result;
         }

@@ -41,16 +41,16 @@ namespace Jalmetix.Barcode
             int pos = 0;
             for (int i = 1; i < 7; i++)
             {
-                int ch = NumSystem[checksumvalue, i - 1];
+                int parity = NumSystem[checksumvalue, i - 1];
 
                 if (BarcodeData[0] == 1)
-                    ch = 1 - ch;
+                    parity = 1 - parity;
 
                 int x = BarcodeData[i];
-                byte[] pom;
-                if (ch == 0) pom = LeftEvenSymbol[x];
-                else pom = LeftOddSymbol[x];
-                Converter.AddArray(result, ref pos, pom);
+                byte[] pattern;
+                if (parity == 0) pattern = LeftEvenSymbol[x];
+                else pattern = LeftOddSymbol[x];
+                Converter.AddArray(result, ref pos, pattern);
             }
             return result;
         }

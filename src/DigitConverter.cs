@@ -10,12 +10,12 @@ class DigitConverter
         int index = 0;
         for (; index < text.Length; index++)
         {
-            int i = text[index] - '0';
-            if (i < 0 || i > 9)
+            int digit = text[index] - '0';
+            if (digit < 0 || digit > 9)
             {
                 throw new InvalidCharactersException("0123456789");
             }
-            result[index] = (byte)i;
+            result[index] = (byte)digit;
         }
 
         return result;

@@ -8,7 +8,7 @@ using System.Drawing.Design;
 namespace Jalmetix.Design
 {
 	[DoNotObfuscate()]
-	partial class SymbologyEditor : UITypeEditor
+	class SymbologyEditor : UITypeEditor
 	{
 		public static SymbologyItem[] SymbologyItems;
 		
