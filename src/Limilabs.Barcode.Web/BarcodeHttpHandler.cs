@@ -20,9 +20,9 @@ namespace Limilabs.Web {
          context.Response.ContentType = "image/png";
          try {
             this.Context = context;
-            BaseBarcode b = CreateBarcodeClass();
+            BaseBarcode barcode = CreateBarcodeClass();
             ImageType type = (ImageType)FromQueryString("type", ImageType.Png, typeof(ImageType));
-            b.Save( ms,
+            barcode.Save( ms,
                     type,
                     FromQueryString("dpiX", 96),
                     FromQueryString("dpiY", 96)
@@ -48,15 +48,15 @@ namespace Limilabs.Web {
             size = 100;
          size = Math.Min(size, MaxErrorImageSize);
 
-         using (System.Drawing.Bitmap Bitmap = new System.Drawing.Bitmap(size, size)) {
-            using ( System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(Bitmap)) {
+         using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(size, size)) {
+            using ( System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap)) {
                g.Clear(System.Drawing.Color.White);
-               using( System.Drawing.Font Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif,10)) {
-                  System.Drawing.RectangleF RectangleF = new System.Drawing.RectangleF(0, 0, Bitmap.Width-1, Bitmap.Height-1);
-                  g.DrawString(ex.ToString(), Font, System.Drawing.Brushes.Black, RectangleF);
+               using( System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif,10)) {
+                  System.Drawing.RectangleF rectangle = new System.Drawing.RectangleF(0, 0, bitmap.Width-1, bitmap.Height-1);
+                  g.DrawString(ex.ToString(), font, System.Drawing.Brushes.Black, rectangle);
                }
             }
-            Bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+            bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
          }
          Log.WriteException(ex.ToString());
       }
@@ -71,38 +71,38 @@ namespace Limilabs.Web {
       }
 
       private BaseBarcode CreateBarcodeClass() {
-         BaseBarcode Barcode = BarcodeFactory.GetBarcode((Symbology)FromQueryString("symbology", null, typeof(Symbology)));
-         Barcode.Number = FromQueryString("text", string.Empty);
-         Barcode.ChecksumAdd = FromQueryString("ChecksumAdd", Barcode.ChecksumAdd);
-         Barcode.ChecksumVisible = FromQueryString("ChecksumVisible", Barcode.ChecksumVisible);
-         Barcode.FontHeight = (float)FromQueryString("FontHeight", (float)Barcode.FontHeight);
-         Barcode.LeftQuietZone = FromQueryString("LeftQuietZone", Barcode.LeftQuietZone);
-         Barcode.RightQuietZone = FromQueryString("RightQuietZone", Barcode.RightQuietZone);
-         Barcode.Rotation = (RotationType)FromQueryString("rotation", Barcode.Rotation, typeof(RotationType));
-         Barcode.NarrowBarWidth = FromQueryString("NarrowBarWidth", Barcode.NarrowBarWidth);
-         Barcode.SetMarginsAutomatically = FromQueryString("SetMarginsAutomatically", Barcode.SetMarginsAutomatically);
-         Barcode.IsNumberVisible = FromQueryString("IsNumberVisible", Barcode.IsNumberVisible);
-         Barcode.Height = FromQueryString("height", Barcode.Height);
-         Barcode.ForeColor = System.Drawing.Color.FromArgb(FromQueryString("ForeColor", Barcode.ForeColor.ToArgb()));
-         Barcode.BarColor = System.Drawing.Color.FromArgb(FromQueryString("BarColor", Barcode.BarColor.ToArgb()));
-         Barcode.BackColor = System.Drawing.Color.FromArgb(FromQueryString("BackColor", Barcode.BackColor.ToArgb()));
-         Barcode.Ratio = FromQueryString("Ratio", Barcode.Ratio);
+         BaseBarcode barcode = BarcodeFactory.GetBarcode((Symbology)FromQueryString("symbology", null, typeof(Symbology)));
+         barcode.Number = FromQueryString("text", string.Empty);
+         barcode.ChecksumAdd = FromQueryString("ChecksumAdd", barcode.ChecksumAdd);
+         barcode.ChecksumVisible = FromQueryString("ChecksumVisible", barcode.ChecksumVisible);
+         barcode.FontHeight = FromQueryString("FontHeight", (float)barcode.FontHeight);
+         barcode.LeftQuietZone = FromQueryString("LeftQuietZone", barcode.LeftQuietZone);
+         barcode.RightQuietZone = FromQueryString("RightQuietZone", barcode.RightQuietZone);
+         barcode.Rotation = (RotationType)FromQueryString("rotation", barcode.Rotation, typeof(RotationType));
+         barcode.NarrowBarWidth = FromQueryString("NarrowBarWidth", barcode.NarrowBarWidth);
+         barcode.SetMarginsAutomatically = FromQueryString("SetMarginsAutomatically", barcode.SetMarginsAutomatically);
+         barcode.IsNumberVisible = FromQueryString("IsNumberVisible", barcode.IsNumberVisible);
+         barcode.Height = FromQueryString("height", barcode.Height);
+         barcode.ForeColor = System.Drawing.Color.FromArgb(FromQueryString("ForeColor", barcode.ForeColor.ToArgb()));
+         barcode.BarColor = System.Drawing.Color.FromArgb(FromQueryString("BarColor", barcode.BarColor.ToArgb()));
+         barcode.BackColor = System.Drawing.Color.FromArgb(FromQueryString("BackColor", barcode.BackColor.ToArgb()));
+         barcode.Ratio = FromQueryString("Ratio", barcode.Ratio);
 
-         IBearerBars IBearerBars = Barcode as IBearerBars;
-         if( IBearerBars != null) {
-            IBearerBars.BearerBars = (BearerBarsType)FromQueryString("BearerBars", IBearerBars.BearerBars, typeof(BearerBarsType));
-            IBearerBars.BearerBarsSize = FromQueryString("BearerBarsSize", IBearerBars.BearerBarsSize);
+         IBearerBars bearerBars = barcode as IBearerBars;
+         if( bearerBars != null) {
+            bearerBars.BearerBars = (BearerBarsType)FromQueryString("BearerBars", bearerBars.BearerBars, typeof(BearerBarsType));
+            bearerBars.BearerBarsSize = FromQueryString("BearerBarsSize", bearerBars.BearerBarsSize);
          }
 
-         string CustomText = FromQueryString("CustomText", string.Empty);
-         Barcode.CustomText = CustomText == string.Empty ? null : CustomText;
-         Barcode.FontName = FromQueryString("FontName", Barcode.FontName);
-         Barcode.FontStyle = (FontStyleType)FromQueryString("FontStyle", Barcode.FontStyle, typeof(FontStyleType));
-         Barcode.EAN128IsFNC1OmmitedForFixedLength = FromQueryString("EAN128IsFNC1OmmitedForFixedLength", true);
-         Barcode.Code128SetMode = (Code128SetMode)FromQueryString("Code128SetMode", Barcode.Code128SetMode, typeof(Code128SetMode));
+         string customText = FromQueryString("CustomText", string.Empty);
+         barcode.CustomText = customText == string.Empty ? null : customText;
+         barcode.FontName = FromQueryString("FontName", barcode.FontName);
+         barcode.FontStyle = (FontStyleType)FromQueryString("FontStyle", barcode.FontStyle, typeof(FontStyleType));
+         barcode.EAN128IsFNC1OmmitedForFixedLength = FromQueryString("EAN128IsFNC1OmmitedForFixedLength", true);
+         barcode.Code128SetMode = (Code128SetMode)FromQueryString("Code128SetMode", barcode.Code128SetMode, typeof(Code128SetMode));
 
 
-         return Barcode;
+         return barcode;
       }
 
       private string FromQueryString( string parameterName ) {
@@ -110,47 +110,47 @@ namespace Limilabs.Web {
       }
 
       private string FromQueryString(string parameterName, string defaultValue) {
-         string Result = FromQueryString(parameterName);
-         if (Result == null) {
+         string value = FromQueryString(parameterName);
+         if (value == null) {
             return defaultValue;
          } else {
-            return Result;
+            return value;
          }
       }
 
       private bool FromQueryString(string parameterName, bool defaultValue) {
-         string Result = FromQueryString(parameterName);
-         if (Result == null) {
+         string value = FromQueryString(parameterName);
+         if (value == null) {
             return defaultValue;
          } else {
-            return bool.Parse(Result);
+            return bool.Parse(value);
          }
       }
 
       private int FromQueryString(string parameterName, int defaultValue) {
-         string Result = FromQueryString(parameterName);
-         if (Result == null) {
+         string value = FromQueryString(parameterName);
+         if (value == null) {
             return defaultValue;
          } else {
-            return int.Parse(Result, System.Globalization.CultureInfo.InvariantCulture);
+            return int.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
          }
       }
 
       private float FromQueryString(string parameterName, float defaultValue) {
-         string Result = FromQueryString(parameterName);
-         if (Result == null) {
+         string value = FromQueryString(parameterName);
+         if (value == null) {
             return defaultValue;
          } else {
-            return float.Parse(Result, System.Globalization.CultureInfo.InvariantCulture);
+            return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
          }
       }
 
       private Object FromQueryString(string parameterName, object defaultValue, System.Type type) {
-         string Result = FromQueryString(parameterName);
-         if (Result == null) {
+         string value = FromQueryString(parameterName);
+         if (value == null) {
             return defaultValue;
          } else {
-            return Enum.Parse(type, Result, true);
+            return Enum.Parse(type, value, true);
          }
       }
 

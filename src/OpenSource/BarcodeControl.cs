@@ -19,13 +19,13 @@ namespace Jalmetix.Web
 	{
 		#region Properties
 
-		private System.Web.UI.AttributeCollection cp = null;
+		private System.Web.UI.AttributeCollection attributes = null;
 
 		public System.Web.UI.AttributeCollection Attributes
 		{
 			get
 			{
-				return cp;
+				return attributes;
 			}
 		}
 
@@ -553,7 +553,7 @@ namespace Jalmetix.Web
 
 		public BarcodeControl ()
 		{
-			cp = new System.Web.UI.AttributeCollection(new StateBag(true));
+			attributes = new System.Web.UI.AttributeCollection(new StateBag(true));
 			Number = "123456789012";
 		}
 		#endregion

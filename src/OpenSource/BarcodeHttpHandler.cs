@@ -94,12 +94,12 @@ namespace Jalmetix.Web
 			barcode.Ratio = Get("ratio", barcode.Ratio);
 			if (barcode is IBearerBars)
 			{
-				IBearerBars btbarcode = (IBearerBars)barcode;
-				btbarcode.BearerBars = (BearerBarsType)Get("bearerBars", btbarcode.BearerBars, typeof(BearerBarsType));
-				btbarcode.BearerBarsSize = Get("bearerBarsSize", btbarcode.BearerBarsSize);
+				IBearerBars bearerBars = (IBearerBars)barcode;
+				bearerBars.BearerBars = (BearerBarsType)Get("bearerBars", bearerBars.BearerBars, typeof(BearerBarsType));
+				bearerBars.BearerBarsSize = Get("bearerBarsSize", bearerBars.BearerBarsSize);
 			}
-			string s = Get("customText", "");
-			barcode.CustomText = s == "" ? null : s;
+			string customText = Get("customText", "");
+			barcode.CustomText = customText == "" ? null : customText;
 			barcode.FontName = Get("fontName", barcode.FontName);
 			barcode.FontStyle = (FontStyleType)Get("fontStyle", barcode.FontStyle, typeof(FontStyleType));
 			barcode.EAN128IsFNC1OmmitedForFixedLength = Get("ean128IsFNC1Ommited", false);
@@ -115,42 +115,42 @@ namespace Jalmetix.Web
 
 		private string Get(string key, string def)
 		{
-			string i = Get(key);
-			if (i == null)
+			string value = Get(key);
+			if (value == null)
 				return def;
-			return i;
+			return value;
 		}
 
 		private bool Get(string key, bool def)
 		{
-			string i = Get(key);
-			if (i == null)
+			string value = Get(key);
+			if (value == null)
 				return def;
-			return bool.Parse(i);
+			return bool.Parse(value);
 		}
 
 		private	int Get(string key, int	def)
 		{
-			string i = Get(key);
-			if (i == null)
+			string value = Get(key);
+			if (value == null)
 				return def;
-			return int.Parse(i);
+			return int.Parse(value);
 		}
 
 		private float Get(string key, float def)
 		{
-			string i = Get(key);
-			if (i == null)
+			string value = Get(key);
+			if (value == null)
 				return def;
-			return float.Parse(i);
+			return float.Parse(value);
 		}
 
 		private object Get(string key, object def, Type type)
 		{
-			string i = Get(key);
-			if (i == null)
+			string value = Get(key);
+			if (value == null)
 				return def;
-			return Enum.Parse(type, i);
+			return Enum.Parse(type, value);
 		}
 	}
 } // Namespace
