@@ -9,7 +9,7 @@ class SymbologyListBox : ListBox
     const int width = 530;
     const int height = 210;
     
-    const int _width = 70;
+    const int itemHeight = 70;
     const int text_offset = 300;
 
     SolidBrush brush = new SolidBrush(Color.FromArgb(255, 114, 2));
@@ -19,7 +19,7 @@ class SymbologyListBox : ListBox
     {
         this.service = service;
         this.Size = new Size(width, height);
-        ItemHeight = _width;
+        ItemHeight = itemHeight;
         DrawMode = DrawMode.OwnerDrawFixed;
 
         BorderStyle = BorderStyle.None;
@@ -56,17 +56,17 @@ class SymbologyListBox : ListBox
         }
 
         DrawImage(item.Icon, e);
-        using (Font _regular = new Font("Tahoma", 8, FontStyle.Bold))
+        using (Font font = new Font("Tahoma", 8, FontStyle.Bold))
         {
-            e.Graphics.DrawString(item.Title, _regular, this.brush, e.Bounds.X + text_offset, e.Bounds.Y + 3);
-            e.Graphics.DrawString(item.Caption, _regular, textColor, e.Bounds.X + text_offset, e.Bounds.Y + 3 + _regular.Height);
+            e.Graphics.DrawString(item.Title, font, this.brush, e.Bounds.X + text_offset, e.Bounds.Y + 3);
+            e.Graphics.DrawString(item.Caption, font, textColor, e.Bounds.X + text_offset, e.Bounds.Y + 3 + font.Height);
         }
     }
 
     void DrawImage(Bitmap _bitmap, DrawItemEventArgs e)
     {
         int _x = e.Bounds.X + (text_offset - _bitmap.Width) / 2;
-        int _y = e.Bounds.Y + (_width - _bitmap.Height) / 2;
+        int _y = e.Bounds.Y + (itemHeight - _bitmap.Height) / 2;
         e.Graphics.DrawImage(_bitmap, _x, _y);
     }
 

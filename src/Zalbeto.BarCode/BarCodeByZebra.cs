@@ -39,12 +39,12 @@ namespace Zalbeto.BarCode
 
         public void DefineVar(string Name, string Value, int Size)
         {
-            this.DoString = this.DoString + this.ChnBegin(Name, Value, Size) + '\n'.ToString();
+            this.DoString = this.DoString + this.ChnBegin(Name, Value, Size) + "\n";
         }
 
         public void DefineVar(string Name, string Value)
         {
-            this.DoString = this.DoString + this.ChnBegin(Name, Value) + '\n'.ToString();
+            this.DoString = this.DoString + this.ChnBegin(Name, Value) + "\n";
         }
 
         public void PrintVar(string Name, int Left, int Top)
